@@ -20,7 +20,8 @@ namespace HWHelper
         Disk,
         Mac,
         AllMac,
-        BaseBoard
+        BaseBoard,
+        MotherBoardProduct
     }
 
     public static class HardWareHelper
@@ -260,6 +261,26 @@ namespace HWHelper
             return res;
         }
 
+        public static List<string> GetBaseBoardProduct()
+        {
+            List<string> res = new List<string>();
+            try
+            {
+                ManagementObjectSearcher mos = new ManagementObjectSearcher("select * from Win32_baseboard");
+                foreach (ManagementBaseObject mo in mos.Get())
+                {
+                    string product = mo["Product"].ToString();
+                    res.Add(product);
+                    break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(string.Format("DebugHardWare GetBaseBoardProduct Exception:{0}", ex));
+            }
+            return res;
+        }
+
         /// <summary>
         /// 硬件序列化
         /// </summary>
@@ -293,6 +314,9 @@ namespace HWHelper
                         break;
                     case HardWarePart.BaseBoard:
                         res = res.Concat(GetBytes(GetBaseBoardSerialNumber())).ToArray();
+                        break;
+                    case HardWarePart.MotherBoardProduct:
+                        res = res.Concat(GetBytes(GetBaseBoardProduct())).ToArray();
                         break;
                     default:
                         break;

@@ -17,9 +17,9 @@ namespace BeeLicenseManager
         public static byte[] GetHardWareInfoBytes()
         {
             List<HardWarePart> parts = new List<HardWarePart>();
-            parts.Add(HardWarePart.MotherBoardSerialNumber);
-            parts.Add(HardWarePart.Network);
-            parts.Add(HardWarePart.CPUSerialNumber);
+            parts.Add(HardWarePart.BaseBoard);
+            parts.Add(HardWarePart.Mac);
+            parts.Add(HardWarePart.CPU);
             parts.Add(HardWarePart.MotherBoardProduct);
 
             var ret= HardWareHelper.GetHardWareBytes(parts);
