@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using DicomViewer2DInterop;
 
 namespace DicomViewerInterop
 {
@@ -10,6 +11,18 @@ namespace DicomViewerInterop
     /// </summary>
     public class ImageViewerWrapper
     {
+        /// <summary>
+        /// Hands this instance's notification callbacks to the native side.
+        /// </summary>
+        public ImageViewerWrapper()
+        {
+            Module1.SI_RegisterCallbacks(
+                (view, index, maxNumber) => NotifySeriesImageIndexCallBack(new SISImageIndex { windowHandle = view, index = index, maxNumber = maxNumber }),
+                (view, width, level) => NotifySeriesWWWLCallBack(new SISStatusWWWL { width = width, level = level }),
+                (progress, finished, errorCode) => NotifyExportSeriesPorgessCallBack(new SISExportSeriesProgess { progess = progress, finished = finished, errorCode = errorCode }),
+                (progress, total, finished, errorCode) => NotifyExportCPRSeriesPorgessCallBack(new SISExportCPRSeriesProgess { progess = progress, total = total, finished = finished, errorCode = errorCode }));
+        }
+
         public static void RemoveAll()
         {
             // No handle is taken, so this acts on every view the native side holds.
@@ -302,6 +315,29 @@ namespace DicomViewerInterop
         public static void RemoveView(int windowHandle)
         {
             Module1.SI_RemoveView(windowHandle);
+        }
+
+        /// <summary>
+        /// 加载文件夹中的dicom序列
+        /// </summary>
+        unsafe public static IntPtr LoadDicomSeries(string folder)
+        {
+            // The folder is copied to unmanaged UTF-16, as the other path-taking methods do.
+            char* folderPtr = (char*)Marshal.StringToHGlobalUni(folder).ToPointer();
+            return (IntPtr)Module1.SI_LoadDicomSeries(folderPtr);
+        }
+
+        /// <summary>
+        /// 加载dicom文件列表
+        /// </summary>
+        unsafe public static IntPtr LoadDicomFileList(string[] files)
+        {
+            char** filePtrs = stackalloc char*[files.Length];
+            for (int i = 0; i < files.Length; i++)
+            {
+                filePtrs[i] = (char*)Marshal.StringToHGlobalUni(files[i]).ToPointer();
+            }
+            return (IntPtr)Module1.SI_LoadDicomFileList(filePtrs, files.Length);
         }
 
         /// <summary>
