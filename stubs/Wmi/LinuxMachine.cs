@@ -25,6 +25,9 @@ namespace System.Management
                 case "win32_physicalmedia": return Disks().Select(d => Object(("Tag", d.Tag), ("SerialNumber", d.Serial)));
                 case "win32_baseboard":
                     return new[] { Object(("SerialNumber", Read("/sys/class/dmi/id/board_serial")), ("Product", Read("/sys/class/dmi/id/board_name"))) };
+                case "win32_computersystem": return new[] { Object(("TotalPhysicalMemory", TotalPhysicalMemory())) };
+                case "win32_operatingsystem":
+                    return new[] { Object(("Caption", OsRelease("PRETTY_NAME")), ("OSArchitecture", Environment.Is64BitOperatingSystem ? "64-bit" : "32-bit")) };
                 default: throw new ManagementException("Invalid class: " + className);
             }
         }
@@ -43,6 +46,20 @@ namespace System.Management
             {
                 return null;
             }
+        }
+
+        /// <summary>MemTotal of /proc/meminfo, in bytes.</summary>
+        static object TotalPhysicalMemory()
+        {
+            string line = File.ReadLines("/proc/meminfo").FirstOrDefault(l => l.StartsWith("MemTotal:"));
+            return line == null ? null : (object)(ulong.Parse(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]) * 1024);
+        }
+
+        static string OsRelease(string key)
+        {
+            if (!File.Exists("/etc/os-release")) return null;
+            string line = File.ReadLines("/etc/os-release").FirstOrDefault(l => l.StartsWith(key + "="));
+            return line?.Substring(key.Length + 1).Trim('"');
         }
 
         /// <summary>The first processor's id: on x86 the CPUID signature form (EDX then EAX of leaf

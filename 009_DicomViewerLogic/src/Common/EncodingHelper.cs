@@ -3,7 +3,7 @@ using System.Text;
 
 namespace DicomViewer.Logic.Common
 {
-    public class EncodingHelper
+    public static class EncodingHelper
     {
         private static byte UTF8CharacterMask1Byte = 0x80;
         private static byte Valid1Byte = 0x00;
@@ -44,7 +44,7 @@ namespace DicomViewer.Logic.Common
             return utf8.GetString(src);
         }
 
-        public static bool IsGBKCode(byte[] bytes)
+        public static bool IsGBKCode(this byte[] bytes)
         {
             // Fewer than two bytes cannot hold a double-byte character.
             if (bytes.Length < 2)
@@ -63,7 +63,7 @@ namespace DicomViewer.Logic.Common
             return false;
         }
 
-        public static bool IsUTF8Code(byte[] bytes)
+        public static bool IsUTF8Code(this byte[] bytes)
         {
             short nBytes = 0;
             foreach (byte aByte in bytes)
@@ -108,7 +108,7 @@ namespace DicomViewer.Logic.Common
         /// </summary>
         /// <param name="bytes"></param>
         /// <returns></returns>
-        public static bool ContainChinese(byte[] bytes)
+        public static bool ContainChinese(this byte[] bytes)
         {
             char[] chars = Encoding.Default.GetChars(bytes);
             for (int i = 0; i < chars.Length; i++)

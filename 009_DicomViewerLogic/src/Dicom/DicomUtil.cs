@@ -7,7 +7,6 @@ using DicomViewer.Data.Dicom;
 using DicomViewer.Data.Dtos;
 using DicomViewer.Logic.Common;
 using Dicom;
-using Dicom.Imaging;
 using Dicom.IO.Reader;
 
 namespace DicomViewer.Logic.Dicom
@@ -66,7 +65,7 @@ namespace DicomViewer.Logic.Dicom
             }
             catch (PathTooLongException pex)
             {
-                error = ErrorType.PathTooLongException;
+                error = ErrorType.PathTooLongError;
                 LogHelper.WriteErrorLog($"IsDicom Errror-file PathTooLongException:{filePath} {pex}");
                 return false;
             }

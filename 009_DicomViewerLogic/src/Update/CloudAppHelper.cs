@@ -45,7 +45,7 @@ namespace DicomViewer.Logic.Update
 
                 Robj<AppAdDto> res = HttpHelper.PostResponse<Robj<AppAdDto>>(datetimeUrl, content);
                 // 1000 is the only response code accepted as success here.
-                if (res != null && res.Code == 1000)
+                if (res != null && res.Code == RCode.Success)
                 {
                     return res.Result;
                 }

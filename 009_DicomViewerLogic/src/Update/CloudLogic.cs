@@ -80,7 +80,7 @@ namespace DicomViewer.Logic.Update
                     string content = $"{currentVersion}";
                     var res = HttpHelper.PostResponse<Robj<DicomViewerVersionDto>>(datetimeUrl, content, HttpContentType.Form);
                     // A null response throws here and is logged by the catch.
-                    if (res.Code == 1000)
+                    if (res.Code == RCode.Success)
                     {
                         updateInfo = res.Result;
                         // The callback runs asynchronously on a thread-pool thread, so a UI

@@ -106,7 +106,11 @@ namespace DicomViewer.Data.Dicom
         /// <summary>
         /// 文件名过长导致删除失败的错误
         /// </summary>
-        PathTooLongError
+        PathTooLongError,
+        /// <summary>
+        /// DICOM文件格式错误
+        /// </summary>
+        FormatFailure
     }
 
     /// <summary>
