@@ -27,6 +27,15 @@ namespace Program.Tests
             return dir;
         }
 
+        /// <summary>Points %AppData% of this process at a new folder (Mono reads XDG_CONFIG_HOME each
+        /// time) and returns it.</summary>
+        public static string AppData()
+        {
+            string dir = TempDir();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            return dir;
+        }
+
         /// <summary>Runs `MONO_IOMAP=all mono EXE ARGS` and returns what it printed.</summary>
         public static string Program(string exe, string args, string home = null, string workDir = null)
         {

@@ -66,10 +66,12 @@ namespace DicomViewer.Logic.Dicom
                             else
                             {
                                 // The callback is asynchronous, so scans can reach the caller
-                                // after this method has returned and in any order.
+                                // after this method has returned and in any order; the batch
+                                // number is taken now, before the loop moves on.
+                                int batch = i + 1;
                                 Task.Factory.StartNew(() =>
                                 {
-                                    newDicomAdded?.BeginInvoke(dicomInfo, dir, i + 1, step, null, null);
+                                    newDicomAdded?.BeginInvoke(dicomInfo, dir, batch, step, null, null);
                                 });
                                 lock (allDicoms)
                                 {
