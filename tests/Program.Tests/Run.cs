@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Microsoft.Win32;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,6 +29,29 @@ namespace Program.Tests
             return dir;
         }
 
+        /// <summary>Runs the steps, then deletes those of the HKEY_CLASSES_ROOT keys given that were not
+        /// there before. (Mono's registry keeps an open key's values in memory: keys are closed after
+        /// each reading, so that what a program writes is seen.)</summary>
+        public static void InClassesRoot(string[] keys, Action steps)
+        {
+            var made = keys.Where(k => ClassesRootValue(k, null) == null).ToList();
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                foreach (string key in made) Registry.ClassesRoot.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        /// <summary>A value of an HKEY_CLASSES_ROOT key; with no value name, whether the key is there.</summary>
+        public static string ClassesRootValue(string key, string name = "")
+        {
+            using (var k = Registry.ClassesRoot.OpenSubKey(key))
+                return k == null ? null : name == null ? "" : k.GetValue(name)?.ToString();
+        }
+
         /// <summary>Points %AppData% of this process at a new folder (Mono reads XDG_CONFIG_HOME each
         /// time) and returns it.</summary>
         public static string AppData()
@@ -37,7 +62,7 @@ namespace Program.Tests
         }
 
         /// <summary>Runs `MONO_IOMAP=all mono EXE ARGS` and returns what it printed.</summary>
-        public static string Program(string exe, string args, string home = null, string workDir = null)
+        public static string Program(string exe, string args, string home = null, string workDir = null, params (string Name, string Value)[] environment)
         {
             var info = new ProcessStartInfo("mono", $"\"{exe}\" {args}")
             {
@@ -47,6 +72,7 @@ namespace Program.Tests
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             if (home != null) info.EnvironmentVariables["HOME"] = home;
+            foreach (var variable in environment) info.EnvironmentVariables[variable.Name] = variable.Value;
             using (var p = System.Diagnostics.Process.Start(info))
             {
                 string output = p.StandardOutput.ReadToEnd();

@@ -10,6 +10,8 @@ namespace Program.Tests
         const string MenuKey = @"*\shell\IxreZoViewer";
         const string OldMenuKey = @"*\shell\obtanix DICOM Viewer";
 
+        static readonly string[] Keys = { MenuKey, OldMenuKey, @"*\shell", "*" };
+
         static void AddMenu(string key, string icon)
         {
             using (var k = Registry.ClassesRoot.CreateSubKey(key)) k.SetValue("icon", icon);
@@ -19,19 +21,14 @@ namespace Program.Tests
         public void AMenuEntryWhoseProgramIsGoneIsRemoved()
         {
             string dir = Run.TempDir();
-            AddMenu(MenuKey, Path.Combine(dir, "IxreZoViewer.exe"));
-            AddMenu(OldMenuKey, Path.Combine(dir, "obtanix DICOM Viewer.exe"));
-            try
+            Run.InClassesRoot(Keys, () =>
             {
+                AddMenu(MenuKey, Path.Combine(dir, "IxreZoViewer.exe"));
+                AddMenu(OldMenuKey, Path.Combine(dir, "obtanix DICOM Viewer.exe"));
                 Run.Program(Path.Combine(Run.Bin, "DicomViewerUninstall.exe"), "");
-                Assert.Null(Registry.ClassesRoot.OpenSubKey(MenuKey));
-                Assert.Null(Registry.ClassesRoot.OpenSubKey(OldMenuKey));
-            }
-            finally
-            {
-                Registry.ClassesRoot.DeleteSubKeyTree(MenuKey, false);
-                Registry.ClassesRoot.DeleteSubKeyTree(OldMenuKey, false);
-            }
+                Assert.Null(Run.ClassesRootValue(MenuKey, null));
+                Assert.Null(Run.ClassesRootValue(OldMenuKey, null));
+            });
         }
 
         [Fact]
@@ -45,18 +42,14 @@ namespace Program.Tests
                 "for(int i=1;i<c;i++)fprintf(f,\"%s\\n\",v[i]);fclose(f);return 0;}\n");
             using (var gcc = Process.Start("gcc", $"-o \"{dir}/uninstall.exe\" \"{dir}/u.c\"")) gcc.WaitForExit();
             File.WriteAllText(Path.Combine(dir, "IxreZoViewer.exe"), "");
-            AddMenu(MenuKey, Path.Combine(dir, "IxreZoViewer.exe"));
-            try
+            Run.InClassesRoot(Keys, () =>
             {
+                AddMenu(MenuKey, Path.Combine(dir, "IxreZoViewer.exe"));
                 Run.Program(Path.Combine(Run.Bin, "DicomViewerUninstall.exe"), "", workDir: dir);
                 // The uninstaller wrote its arguments before it ended, so the wait lasted that long.
                 Assert.StartsWith("/U:", File.ReadAllText(Path.Combine(dir, "args.txt")));
-                Assert.NotNull(Registry.ClassesRoot.OpenSubKey(MenuKey));
-            }
-            finally
-            {
-                Registry.ClassesRoot.DeleteSubKeyTree(MenuKey, false);
-            }
+                Assert.NotNull(Run.ClassesRootValue(MenuKey, null));
+            });
         }
     }
 }
