@@ -61,7 +61,8 @@ namespace Program.Tests
             return dir;
         }
 
-        /// <summary>Runs `MONO_IOMAP=all mono EXE ARGS` and returns what it printed.</summary>
+        /// <summary>Runs `MONO_IOMAP=all mono EXE ARGS` and returns what it printed; its %AppData% is
+        /// under HOME, whatever this process's is.</summary>
         public static string Program(string exe, string args, string home = null, string workDir = null, params (string Name, string Value)[] environment)
         {
             var info = new ProcessStartInfo("mono", $"\"{exe}\" {args}")
@@ -71,6 +72,7 @@ namespace Program.Tests
                 WorkingDirectory = workDir ?? Bin,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
             if (home != null) info.EnvironmentVariables["HOME"] = home;
             foreach (var variable in environment) info.EnvironmentVariables[variable.Name] = variable.Value;
             using (var p = System.Diagnostics.Process.Start(info))

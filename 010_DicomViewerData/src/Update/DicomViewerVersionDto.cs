@@ -105,6 +105,10 @@ namespace DicomViewer.Data.Update
         /// 建议
         /// </summary>
         Suggest = 1,
+        /// <summary>
+        /// 阅片软件崩溃
+        /// </summary>
+        ViewerCrash = 2,
     }
 
     /// <summary>
