@@ -15,6 +15,13 @@ namespace Program.Tests
         public static readonly string Root = FindRoot();
         public static readonly string Bin = Path.Combine(Root, "bin");
 
+        /// <summary>What the code under test writes to %AppData% (such as its log) stays out of the
+        /// user's own.</summary>
+        static Run()
+        {
+            AppData();
+        }
+
         static string FindRoot()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
