@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 
 namespace System.Management.Automation
 {
@@ -58,7 +57,7 @@ namespace System.Management.Automation
                 if (!Directory.Exists(Path.Combine(dir, "device"))) continue;
                 var adapter = new PSObject();
                 adapter.Members.members["Name"] = new PSMemberInfo(Path.GetFileName(dir));
-                adapter.Members.members["PnPDeviceID"] = new PSMemberInfo(PnPDeviceId(RealPath(Path.Combine(dir, "device"))));
+                adapter.Members.members["PnPDeviceID"] = new PSMemberInfo(PnPDeviceId(SysFs.RealPath(Path.Combine(dir, "device"))));
                 string mac = File.ReadAllText(Path.Combine(dir, "address")).Trim();
                 adapter.Members.members["PermanentAddress"] = new PSMemberInfo(mac.Replace(":", "").ToUpperInvariant());
                 adapters.Add(adapter);
@@ -72,26 +71,12 @@ namespace System.Management.Automation
         {
             for (string dir = device; dir != null && dir != "/sys/devices"; dir = Path.GetDirectoryName(dir))
             {
-                if (Path.GetFileName(RealPath(Path.Combine(dir, "subsystem"))) != "pci") continue;
+                if (Path.GetFileName(SysFs.RealPath(Path.Combine(dir, "subsystem"))) != "pci") continue;
                 string Id(string name) => File.ReadAllText(Path.Combine(dir, name)).Trim().Substring(2).ToUpperInvariant();
                 return $@"PCI\VEN_{Id("vendor")}&DEV_{Id("device")}\{Path.GetFileName(dir)}";
             }
-            string bus = Path.GetFileName(RealPath(Path.Combine(device, "subsystem")));
+            string bus = Path.GetFileName(SysFs.RealPath(Path.Combine(device, "subsystem")));
             return $@"{bus.ToUpperInvariant()}\{Path.GetFileName(device)}";
-        }
-
-        [DllImport("libc")]
-        static extern IntPtr realpath(string path, IntPtr resolved);
-
-        [DllImport("libc")]
-        static extern void free(IntPtr pointer);
-
-        static string RealPath(string link)
-        {
-            IntPtr resolved = realpath(link, IntPtr.Zero);
-            string path = Marshal.PtrToStringAnsi(resolved) ?? link;
-            free(resolved);
-            return path;
         }
 
         public void Dispose() { }

@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 
 namespace System.Management
 {
@@ -119,7 +118,7 @@ namespace System.Management
             foreach (string name in names)
             {
                 string dir = "/sys/block/" + name;
-                string real = RealPath(dir);
+                string real = SysFs.RealPath(dir);
                 disks.Add(new Disk
                 {
                     Tag = @"\\.\PHYSICALDRIVE" + disks.Count,
@@ -129,20 +128,6 @@ namespace System.Management
                 });
             }
             return disks;
-        }
-
-        [DllImport("libc")]
-        static extern IntPtr realpath(string path, IntPtr resolved);
-
-        [DllImport("libc")]
-        static extern void free(IntPtr pointer);
-
-        static string RealPath(string link)
-        {
-            IntPtr resolved = realpath(link, IntPtr.Zero);
-            string path = Marshal.PtrToStringAnsi(resolved) ?? link;
-            free(resolved);
-            return path;
         }
 
         static string UdevSerial(string majorMinor)
