@@ -3,6 +3,7 @@
 // they were read in.
 using System;
 using System.IO;
+using System.Text;
 using Dicom.IO.Reader;
 
 namespace Dicom
@@ -66,8 +67,10 @@ namespace Dicom
             var dataSopClass = new DicomTag(0x0008, 0x0016);
             meta.Remove(new DicomTag(0x0002, 0x0000));
             meta.AddOrUpdate(new DicomTag(0x0002, 0x0001), "0", "1");
-            if (Dataset.Contains(dataSopClass)) meta.AddOrUpdate(sopClass, Dataset.GetString(dataSopClass));
-            if (Dataset.Contains(DicomTag.SOPInstanceUID)) meta.AddOrUpdate(new DicomTag(0x0002, 0x0003), Dataset.GetString(DicomTag.SOPInstanceUID));
+            // The UIDs as their bytes read: an implicit VR file has the SOP class as UN.
+            string Uid(DicomTag tag) => Encoding.ASCII.GetString(Dataset.GetValues<byte>(tag)).TrimEnd('\0', ' ');
+            if (Dataset.Contains(dataSopClass)) meta.AddOrUpdate(sopClass, Uid(dataSopClass));
+            if (Dataset.Contains(DicomTag.SOPInstanceUID)) meta.AddOrUpdate(new DicomTag(0x0002, 0x0003), Uid(DicomTag.SOPInstanceUID));
             if (!meta.Contains(new DicomTag(0x0002, 0x0012))) meta.AddOrUpdate(new DicomTag(0x0002, 0x0012), ImplementationClassUID);
 
             var metaBytes = new MemoryStream();
