@@ -46,7 +46,6 @@ namespace Dicom
         public static readonly DicomTag SeriesType = new DicomTag(0x0054, 0x1000);
         public static readonly DicomTag ImageIndex = new DicomTag(0x0054, 0x1330);
         internal static readonly DicomTag TransferSyntaxUID = new DicomTag(0x0002, 0x0010);
-        internal static readonly DicomTag PixelData = new DicomTag(0x7FE0, 0x0010);
 
         public DicomTag(ushort group, ushort element) : this(group, element, null) { }
 
