@@ -6,7 +6,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using DicomViewer.Data.Dtos;
 using DicomViewer.Data.Update;
 using DicomViewer.Logic.Common;
@@ -57,15 +56,6 @@ namespace Program.Tests
         }
     }
 
-    static class Wait
-    {
-        public static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 200 && !done(); i++) Thread.Sleep(50);
-            Assert.True(done());
-        }
-    }
-
     public class CloudTests : IClassFixture<CloudService>
     {
         readonly CloudService service;
@@ -91,7 +81,7 @@ namespace Program.Tests
             File.WriteAllLines(rt, new[] { Encode(lastStart), Encode(lastClose) });
 
             new CloudLogic().RegisterClient("en-US");
-            Wait.Until(() => service.Files("clients").Length == 1);
+            Run.Until(() => service.Files("clients").Length == 1);
             var record = JsonConvert.DeserializeObject<DicomViewerClientDto>(File.ReadAllText(service.Files("clients")[0]));
             Assert.Equal(HostHelper.GetHardDiskSerialNumberByTag0() + HWHelper.HardWareHelper.GetCPUID()[0], record.ClientId);
             Assert.Equal(System.Net.Dns.GetHostName(), record.PcName);
@@ -127,19 +117,19 @@ namespace Program.Tests
             File.WriteAllText(Path.Combine(service.Data, "releases.json"), JsonConvert.SerializeObject(releases));
             DicomViewerVersionDto answer = null;
             new CloudLogic().GetDicomViewerVerson(v => answer = v);
-            Wait.Until(() => answer != null);
+            Run.Until(() => answer != null);
             Assert.Equal("v99", answer.NewVersion.Id);
 
             File.WriteAllText(Path.Combine(service.Data, "releases.json"), JsonConvert.SerializeObject(releases.Take(1)));
             answer = null;
             new CloudLogic().GetDicomViewerVerson(v => answer = v);
-            Wait.Until(() => answer != null);
+            Run.Until(() => answer != null);
             Assert.Null(answer.NewVersion);
 
             new CloudLogic().DownloadNewVersion("v99");
             new CloudLogic().DownloadNewVersion("v99");
             string downloads = Path.Combine(service.Data, "downloads.json");
-            Wait.Until(() => File.Exists(downloads) && File.ReadAllText(downloads).Contains("\"v99\":2"));
+            Run.Until(() => File.Exists(downloads) && File.ReadAllText(downloads).Contains("\"v99\":2"));
         }
 
         [Fact]

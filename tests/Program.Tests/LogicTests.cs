@@ -29,13 +29,6 @@ namespace Program.Tests
                 (0x0010, 0x0010, "PN", "DOE^J"), (0x0020, 0x000E, "UI", series), (0x0020, 0x0013, "IS", name.Length.ToString()),
                 (0x0028, 0x0002, "US", samples), (0x0028, 0x0010, "US", "64"), (0x0028, 0x0011, "US", "64"));
 
-        /// <summary>Waits for callbacks that arrive on other threads.</summary>
-        static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 200 && !done(); i++) Thread.Sleep(25);
-            Assert.True(done());
-        }
-
         [Fact]
         public void AnalyzeDirectoryListFindsTheFilesOfEachFolderAtItsDepth()
         {
@@ -59,7 +52,7 @@ namespace Program.Tests
             Assert.Equal(201, found.Count);
             Assert.Equal(200, found.Count(d => d.SeriesInstanceUid == "1.1"));
             Assert.Equal(ErrorType.None, error);
-            WaitFor(() => added.Count == 201 && progress.Count == 3);
+            Run.Until(() => added.Count == 201 && progress.Count == 3);
             Assert.Equal(new[] { 2, 12, 22 }, progress.OrderBy(p => p));
         }
 
@@ -79,7 +72,7 @@ namespace Program.Tests
 
             Assert.Equal(new[] { "2.1", "2.1" }, found.Select(d => d.SeriesInstanceUid));
             Assert.Equal(ErrorType.None, error);
-            WaitFor(() => calls.Count == 4);
+            Run.Until(() => calls.Count == 4);
             Assert.Equal(new[] { "- 0/1", "- 1/1", "2.1 1/1", "2.1 1/1" }, calls.OrderBy(c => c));
         }
 

@@ -68,6 +68,13 @@ namespace Program.Tests
             return dir;
         }
 
+        /// <summary>Waits (five seconds at most) for what arrives on other threads or processes.</summary>
+        public static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++) System.Threading.Thread.Sleep(25);
+            Assert.True(done());
+        }
+
         /// <summary>Runs `MONO_IOMAP=all mono EXE ARGS` and returns what it printed; its %AppData% is
         /// under HOME, whatever this process's is.</summary>
         public static string Program(string exe, string args, string home = null, string workDir = null, params (string Name, string Value)[] environment)

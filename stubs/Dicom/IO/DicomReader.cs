@@ -64,12 +64,11 @@ namespace Dicom.IO.Reader
         {
             while (stream.Position < end && stream.Position + 8 <= stream.Length)
             {
-                if (reader.ReadUInt16() == 0xFFFE)
+                if (PeekGroup() == 0xFFFE)
                 {
-                    reader.ReadBytes(6);
+                    reader.ReadBytes(8);
                     return;
                 }
-                stream.Position -= 2;
                 DicomItem item = ReadItem(dataset);
                 if (item != null) dataset.Add(item);
             }
