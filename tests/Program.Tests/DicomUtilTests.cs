@@ -104,7 +104,12 @@ namespace Program.Tests
             Assert.Equal("SQ", sequence.VR);
             Assert.Equal("(0008,1150)", Assert.Single(sequence.Children).TagID);
             DicomTagInfo name2 = tags.Single(t => t.TagID == "(0010,0010)");
-            Assert.Equal(("PN", "Patient's Name", "张^三", 3), (name2.VR, name2.Description, name2.Value, name2.Length));
+            Assert.Equal(("PN", "PatientName", "张^三", 3), (name2.VR, name2.Description, name2.Value, name2.Length));
+            // Standard tags the project does not name come with dcmtk's VR and keyword.
+            DicomTagInfo sopClass = tags.Single(t => t.TagID == "(0008,0016)");
+            Assert.Equal(("UI", "SOPClassUID", "1.2.840.10008.5.1.4.1.1.2"), (sopClass.VR, sopClass.Description, sopClass.Value));
+            DicomTagInfo bits = tags.Single(t => t.TagID == "(0028,0100)");
+            Assert.Equal(("US", "BitsAllocated", "16"), (bits.VR, bits.Description, bits.Value));
             DicomTagInfo pixels = tags.Single(t => t.TagID == "(7FE0,0010)");
             Assert.Equal(("OW", "1\\2\\3\\4", 7), (pixels.VR, pixels.Value, pixels.Length));
             Assert.Equal("", tags.Single(t => t.TagID == "(0009,1001)").Description);
@@ -159,11 +164,15 @@ namespace Program.Tests
                 new DicomTagInfoDto { Group = 0x0010, Element = 0x0010, Value = "ANON" },
                 new DicomTagInfoDto { Group = 0x0010, Element = 0x0020, Value = "000" },
                 new DicomTagInfoDto { Group = 0x0008, Element = 0x1030, Value = "STUDY" },
+                new DicomTagInfoDto { Group = 0x0008, Element = 0x0080, Value = "Klinik" },
+                new DicomTagInfoDto { Group = 0x0008, Element = 0x0090, Value = "DR^WU" },
             };
             DicomUtil.AnonymousDicomFile(source, Path.Combine(dir, "kept.dcm"), values);
             var kept = DicomFile.Open(Path.Combine(dir, "kept.dcm")).Dataset;
             Assert.Equal(("ANON", "000", "STUDY", "secret"), (kept.GetString(DicomTag.PatientName), kept.GetString(DicomTag.PatientID),
                 kept.GetString(DicomTag.StudyDescription), kept.GetString(new DicomTag(0x0009, 0x1001))));
+            Assert.Equal(new[] { "LO Klinik", "PN DR^WU" }, kept.Where(i => i.Tag.Group == 0x0008 && i.Tag.Element < 0x0100)
+                .Select(i => i.ValueRepresentation.Code + " " + kept.GetString(i.Tag)));
 
             values.Add(new DicomTagInfoDto { Group = 0x0028, Element = 0x0010, Value = "1" });
             DicomUtil.AnonymousDicomFile(source, Path.Combine(dir, "anonymous.dcm"), values);
@@ -184,10 +193,14 @@ namespace Program.Tests
             {
                 new DicomElement(DicomTag.SeriesDescription, "NEW"),
                 new DicomElement(PrivateDicomTags.RegistrationMatrix, "1", "0", "0", "2.5"),
+                new DicomElement(new DicomTag(0x0008, 0x0080), "Klinik"),
             };
             DicomUtil.AddOrUpdateDicomTag(source, Path.Combine(dir, "d.dcm"), items);
             DicomInfo copy = DicomUtil.ParseDicom(Path.Combine(dir, "d.dcm"));
             Assert.Equal(("NEW", "1\\0\\0\\2.5", "A"), (copy.SeriesDescription, copy.RegistrationMatrix, copy.PatientName));
+            DicomDataset written = DicomFile.Open(Path.Combine(dir, "d.dcm")).Dataset;
+            DicomItem institution = written.Single(i => i.Tag.Element == 0x0080);
+            Assert.Equal(("LO", "Klinik"), (institution.ValueRepresentation.Code, written.GetString(institution.Tag)));
             Assert.Equal("OLD", DicomUtil.ParseDicom(source).SeriesDescription);
 
             DicomUtil.AddOrUpdateDicomTag(source, new List<DicomItem> { new DicomElement(DicomTag.PatientName, "B^C") });
