@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using BeeLicenseManager;
 using HWHelper;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Program.Tests
@@ -26,6 +28,15 @@ namespace Program.Tests
                     HardWareHelper.GetHardWareBytes(new List<HardWarePart> { HardWarePart.Disk, HardWarePart.CPU }));
             }
             Assert.All(HardWareHelper.GetMacAddressByPS(), mac => Assert.Matches("^[0-9A-F]{12}$", mac));
+
+            // The adapters on PCI that stubs/win32/register-adapters.sh wrote into Mono's registry.
+            string[] registered;
+            using (RegistryKey network = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}"))
+                registered = (network?.GetSubKeyNames() ?? new string[0])
+                    .Select(id => File.ReadAllText($"/sys/class/net/{id}/address").Trim().Replace(":", "").ToUpperInvariant()).ToArray();
+            Assert.Equal(registered.OrderBy(mac => mac), HardWareHelper.GetMacAddressByNIF().OrderBy(mac => mac));
+            string macPart = Encoding.UTF8.GetString(HardWareHelper.GetHardWareBytes(new List<HardWarePart> { HardWarePart.Mac }));
+            Assert.All(registered, mac => Assert.Contains("<string>" + mac + "</string>", macPart));
         }
 
         [Fact]
