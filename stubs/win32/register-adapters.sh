@@ -16,7 +16,8 @@ for net in /sys/class/net/*; do
   done
   [[ $dir == /sys/devices/* ]] || continue
   id() { cut -c3- "$dir/$1" | tr a-f A-F; }
-  mkdir -p "$class/$(basename "$net")/connection"
+  key=$class/$(basename "$net")/connection
+  mkdir -p "$key"
   printf '<values>\n<value name="PnpInstanceID"\ntype="string">PCI\\VEN_%s&amp;DEV_%s\\%s</value>\n</values>\n' \
-    "$(id vendor)" "$(id device)" "$(basename "$dir")" >"$class/$(basename "$net")/connection/values.xml"
+    "$(id vendor)" "$(id device)" "$(basename "$dir")" >"$key/values.xml"
 done
