@@ -17,8 +17,8 @@ namespace CryptProvider
 		/// <param name="publicKey">公钥</param>
 		public static void GenerateRSAKey(ref string privateKey,ref string publicKey)
 		{
-			//默认创建的实例中，自动生成了一组随机的公钥和私钥！
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+			//创建的实例中，自动生成了一组随机的2048位公钥和私钥！
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider(2048);
 			privateKey=RSACrypter.ToXmlString(true);
 			publicKey=RSACrypter.ToXmlString(false);
 		}
@@ -33,7 +33,7 @@ namespace CryptProvider
 		public static string Encrypt(string publicKey,string encryptString,Encoding encoding)
 		{
 			//创建一个RSA对象,并用公钥初始化
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
             RSACrypter.FromXmlString(publicKey);
 			byte[] inputByteArray = encoding.GetBytes(encryptString);
 			//执行加密操作
@@ -53,7 +53,7 @@ namespace CryptProvider
 		public static string Decrypt(string privateKey,string decryptString,Encoding encoding)
 		{
 			//创建一个RSA对象,并用私钥初始化
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
             RSACrypter.FromXmlString(privateKey);
 			byte[] inputByteArray = Convert.FromBase64String(decryptString); 
 			//执行解密操作
@@ -71,7 +71,7 @@ namespace CryptProvider
 	    public static byte[] Encrypt(string publicKey,byte[] encryptBytes)
 		{
 			//创建一个RSA对象,并用公钥初始化
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
             RSACrypter.FromXmlString(publicKey);
 			//执行加密操作
 			return RSACrypter.Encrypt(encryptBytes, false);
@@ -86,7 +86,7 @@ namespace CryptProvider
 		public static byte[] Decrypt(string privateKey,byte[] decryptBytes)
 		{
 			//创建一个RSA对象,并用私钥初始化
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
             RSACrypter.FromXmlString(privateKey);
 			//执行解密操作
 			return RSACrypter.Decrypt(decryptBytes, false);
@@ -102,7 +102,7 @@ namespace CryptProvider
 		{
 
 			//创建一个RSA对象,并用私钥初始化
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
             RSACrypter.FromXmlString(privateKey);
             RSAPKCS1SignatureFormatter signer = new RSAPKCS1SignatureFormatter(RSACrypter);
 			signer.SetHashAlgorithm("MD5");
@@ -121,7 +121,7 @@ namespace CryptProvider
 
 			//创建一个RSA对象,并用公钥初始化
 
-            RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider RSACrypter = new RSACryptoServiceProvider();
             RSACrypter.FromXmlString(publicKey);
             RSAPKCS1SignatureDeformatter verifier = new RSAPKCS1SignatureDeformatter(RSACrypter);
 			verifier.SetHashAlgorithm("MD5");

@@ -52,6 +52,11 @@ namespace Program.Tests
         {
             string priv = null, pub = null;
             RSACryptManager.GenerateRSAKey(ref priv, ref pub);
+            using (var rsa = new RSACryptoServiceProvider())
+            {
+                rsa.FromXmlString(pub);
+                Assert.Equal(2048, rsa.KeySize);
+            }
             Assert.Equal("study 1", RSACryptManager.Decrypt(priv, RSACryptManager.Encrypt(pub, "study 1", Encoding.UTF8), Encoding.UTF8));
             var bytes = new byte[] { 9, 8, 7 };
             Assert.Equal(bytes, RSACryptManager.Decrypt(priv, RSACryptManager.Encrypt(pub, bytes)));
