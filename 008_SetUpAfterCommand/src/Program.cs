@@ -100,9 +100,7 @@ namespace SetUpAfterCommand
                 appClass.SetValue("icon", applicationPath);
 
                 RegistryKey command = appClass.CreateSubKey("command");
-                // The path is written unquoted, so a path with spaces only works if the shell's
-                // command parsing resolves it.
-                command.SetValue("", applicationPath + " \"%1\"");
+                command.SetValue("", "\"" + applicationPath + "\" \"%1\"");
                 command.Close();
                 appClass.Close();
                 softwareClass.Close();
@@ -131,7 +129,7 @@ namespace SetUpAfterCommand
                 appClass.SetValue("icon", applicationPath);
 
                 RegistryKey command = appClass.CreateSubKey("command");
-                command.SetValue("", applicationPath + " \"%1\"");
+                command.SetValue("", "\"" + applicationPath + "\" \"%1\"");
                 command.Close();
                 appClass.Close();
                 softwareClass.Close();
@@ -162,7 +160,7 @@ namespace SetUpAfterCommand
                 {
                     softwareClass = Registry.ClassesRoot.CreateSubKey(fileType);
                     softwareClass.CreateSubKey("DefaultIcon").SetValue("", applicationPath + ",0");
-                    softwareClass.CreateSubKey(@"shell\open\command").SetValue("", applicationPath + " \"%1\"");
+                    softwareClass.CreateSubKey(@"shell\open\command").SetValue("", "\"" + applicationPath + "\" \"%1\"");
                 }
                 else
                 {
@@ -170,7 +168,7 @@ namespace SetUpAfterCommand
                     // if either is missing the call throws and the catch ends the step.
                     softwareClass.OpenSubKey("DefaultIcon", true).SetValue("", applicationPath + ",0");
 
-                    softwareClass.OpenSubKey(@"shell\open\command", true).SetValue("", applicationPath + " \"%1\"");
+                    softwareClass.OpenSubKey(@"shell\open\command", true).SetValue("", "\"" + applicationPath + "\" \"%1\"");
                 }
                 softwareClass.Close();
             }

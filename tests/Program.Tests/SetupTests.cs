@@ -82,11 +82,11 @@ namespace Program.Tests
                 {
                     Assert.Equal("Open with Bee DICOM Viewer", Value(menu));
                     Assert.Equal(viewer, Value(menu, "icon"));
-                    Assert.Equal(viewer + " \"%1\"", Value(menu + @"\command"));
+                    Assert.Equal("\"" + viewer + "\" \"%1\"", Value(menu + @"\command"));
                 }
                 Assert.Equal("DICOM File (RA64)", Value(".dcm"));
                 Assert.Equal(viewer + ",0", Value(@"DICOM File (RA64)\DefaultIcon"));
-                Assert.Equal(viewer + " \"%1\"", Value(@"DICOM File (RA64)\shell\open\command"));
+                Assert.Equal("\"" + viewer + "\" \"%1\"", Value(@"DICOM File (RA64)\shell\open\command"));
                 Assert.False(Directory.Exists(Path.Combine(home, FileExts, "userchoice")));
                 Assert.False(Directory.Exists(Path.Combine(home, FileExts, "openwithlist")));
                 Assert.True(File.Exists(Path.Combine(Config(home), "sd.data")));
@@ -97,7 +97,7 @@ namespace Program.Tests
                 Run.Program(SetUp, moved, home);
                 Assert.Equal("Open with 小赛看看 DICOM Viewer", Value(@"*\shell\IxreZoViewer"));
                 Assert.Equal(moved + ",0", Value(@"DICOM File (RA64)\DefaultIcon"));
-                Assert.Equal(moved + " \"%1\"", Value(@"DICOM File (RA64)\shell\open\command"));
+                Assert.Equal("\"" + moved + "\" \"%1\"", Value(@"DICOM File (RA64)\shell\open\command"));
             });
         }
 
