@@ -40,17 +40,20 @@ namespace DicomViewer.Logic
                         // five characters of ProductVersion and either title may be in use;
                         // Substring throws if the version string is shorter than five characters.
                         string TxtSearch1 = "小赛看看 DICOM Viewer " + FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion.Substring(0, 5);
-                        ArgsHanle(args, TxtSearch);
-                        ArgsHanle(args, TxtSearch1);
-                        // Exits even if no matching window was found, so the arguments are then
-                        // dropped.
-                        Environment.Exit(0);
+                        bool found = ArgsHanle(args, TxtSearch);
+                        found |= ArgsHanle(args, TxtSearch1);
+                        // Exits only when a window took the arguments; otherwise this instance
+                        // opens them itself.
+                        if (found)
+                        {
+                            Environment.Exit(0);
+                        }
                     }
                 }
             }
         }
 
-        private static void ArgsHanle(string[] args, string title)
+        private static bool ArgsHanle(string[] args, string title)
         {
             // Arguments are joined with "?" so the receiving window must split on the same
             // character.
@@ -76,9 +79,8 @@ namespace DicomViewer.Logic
                 Win32Api.ShowWindow(WINDOW_HANDLE, swpFlag);//把要显示的窗口显示出来
                 // SendMessage blocks until the target window has processed WM_COPYDATA.
                 Win32Api.SendMessage(WINDOW_HANDLE, WM_COPYDATA, 0, ref cds);
-                IntPtr preSon = IntPtr.Zero;
-                // Walks every top-level window with the same title, so the window found first also
-                // receives the data a second time.
+                // Walks the other top-level windows with the same title, after the one found first.
+                IntPtr preSon = WINDOW_HANDLE;
                 while ((preSon = Win32Api.FindWindowEx(IntPtr.Zero, preSon, null, title)) != IntPtr.Zero)
                 {
                     swpFlag = SW_SHOWNA;
@@ -92,7 +94,7 @@ namespace DicomViewer.Logic
                     Win32Api.SendMessage(preSon, WM_COPYDATA, 0, ref cds);
                 }
             }
-            return;
+            return WINDOW_HANDLE != default(IntPtr);
         }
     }
 }

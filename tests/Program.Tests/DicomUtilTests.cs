@@ -158,7 +158,8 @@ namespace Program.Tests
             string dir = Run.TempDir();
             string source = DicomFiles.Write(Path.Combine(dir, "s.dcm"),
                 (0x0008, 0x1030, "LO", "HEAD"), (0x0009, 0x0010, "LO", "ACME"), (0x0009, 0x1001, "LO", "secret"),
-                (0x0010, 0x0010, "PN", "WANG^LI"), (0x0010, 0x0020, "LO", "P1"), (0x0028, 0x0010, "US", "128"));
+                (0x0010, 0x0010, "PN", "WANG^LI"), (0x0010, 0x0020, "LO", "P1"), (0x0028, 0x0010, "US", "128"),
+                (0x001B, 0x0010, "LO", "ACME"), (0x001B, 0x1001, "LO", "hidden"));
             var values = new List<DicomTagInfoDto>
             {
                 new DicomTagInfoDto { Group = 0x0010, Element = 0x0010, Value = "ANON" },
@@ -181,6 +182,12 @@ namespace Program.Tests
             Assert.Equal(128, anonymous.GetSingleValueOrDefault<ushort>(DicomTag.Rows, 0));
             Assert.False(anonymous.Contains(new DicomTag(0x0009, 0x1001)));
             Assert.False(anonymous.Contains(new DicomTag(0x0009, 0x0010)));
+            Assert.False(anonymous.Contains(new DicomTag(0x001B, 0x1001)));
+
+            DicomUtil.AnonymousDicomFile(source, source, values);
+            var inPlace = DicomFile.Open(source).Dataset;
+            Assert.Equal("ANON", inPlace.GetString(DicomTag.PatientName));
+            Assert.False(inPlace.Contains(new DicomTag(0x0009, 0x1001)));
         }
 
         [Fact]
@@ -210,12 +217,12 @@ namespace Program.Tests
         [Fact]
         public void PrivateTagsComeFromTheEmbeddedFileAndTheEntryFolder()
         {
-            string dir = Run.TempDir();
-            Directory.CreateDirectory(Path.Combine(dir, "PrivateTagEntry"));
-            File.WriteAllText(Path.Combine(dir, "PrivateTagEntry", "site.xml"),
+            string entry = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrivateTagEntry");
+            Directory.CreateDirectory(entry);
+            File.WriteAllText(Path.Combine(entry, "site.xml"),
                 "<dictionary creator=\"Site Creator\"><tag group=\"0029\" element=\"xx10\" vr=\"LO\">Site Note</tag></dictionary>");
             string current = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = dir;
+            Environment.CurrentDirectory = Run.TempDir();
             try
             {
                 PrivateDicomTags.Initialize();
@@ -223,6 +230,7 @@ namespace Program.Tests
             finally
             {
                 Environment.CurrentDirectory = current;
+                Directory.Delete(entry, true);
             }
             Assert.Equal("Registration Matrix", PrivateDicomTags.RegistrationMatrix.DictionaryEntry.Name);
             Assert.Equal("Reference UID", PrivateDicomTags.ReferenceUID.DictionaryEntry.Name);

@@ -52,20 +52,20 @@ namespace DicomViewer.Logic.Common
                 // Raster operation that copies the source pixels unchanged.
                 const int SRCCOPY = 0x00CC0020; /* dest = source   */
                 bool result = BitBlt(hmemdc, 0, 0, control.Width, control.Height, hscrdc, 0, 0, SRCCOPY);
+                // FromHbitmap copies the pixels, so the GDI bitmap can be freed afterwards.
+                System.Drawing.Bitmap image = result ? System.Drawing.Image.FromHbitmap(hbitmap) : null;
+                // The old bitmap is selected back before deleting, since a bitmap still
+                // selected into a DC cannot be deleted.
+                SelectObject(hmemdc, holdbitmap);
+                DeleteObject(hbitmap);
+                DeleteDC(hmemdc);
+                ReleaseDC(control.Handle, hscrdc);
                 if (result)
                 {
-                    // FromHbitmap copies the pixels, so the GDI bitmap can be freed afterwards.
-                    System.Drawing.Bitmap image = System.Drawing.Image.FromHbitmap(hbitmap);
-                    // The old bitmap is selected back before deleting, since a bitmap still
-                    // selected into a DC cannot be deleted.
-                    SelectObject(hmemdc, holdbitmap);
-                    DeleteObject(hbitmap);
-                    DeleteDC(hmemdc);
-                    ReleaseDC(control.Handle, hscrdc);
                     image.Save(file);
+                    image.Dispose();
                     return true;
                 }
-                // When BitBlt fails, the DCs and bitmap are not released.
                 return false;
             }
             catch (Exception ex)
@@ -82,8 +82,8 @@ namespace DicomViewer.Logic.Common
             try
             {
                 // Throws for a zero width or height, which returns false.
-                System.Drawing.Bitmap img = new System.Drawing.Bitmap(control.Width, control.Height);
-                System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img);
+                using System.Drawing.Bitmap img = new System.Drawing.Bitmap(control.Width, control.Height);
+                using System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img);
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 System.Drawing.Point point = control.PointToScreen(new System.Drawing.Point(0, 0));
                 g.CopyFromScreen(point.X, point.Y, 0, 0, new System.Drawing.Size(control.Width, control.Height));

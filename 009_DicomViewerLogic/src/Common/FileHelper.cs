@@ -21,9 +21,7 @@ namespace DicomViewer.Logic.Common
 
         public static void WriteStringToFile(string filePath, string str)
         {
-            // Written as UTF-8 while reads use the system code page, so non-ASCII text may not
-            // round-trip.
-            File.WriteAllText(filePath, str);
+            File.WriteAllText(filePath, str, Encoding.Default);
         }
 
         public static List<string> ReadAllLinesFromFile(string filePath)
@@ -48,11 +46,11 @@ namespace DicomViewer.Logic.Common
         {
             try
             {
-                File.WriteAllLines(filePath, str);
+                File.WriteAllLines(filePath, str, Encoding.Default);
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
     }

@@ -488,7 +488,9 @@ namespace DicomViewer.Logic.Dicom
                     ms.Seek(0, SeekOrigin.Begin);
                 }
 
-                using (System.IO.FileStream destFileStream = new FileStream(destFullFilePathName, FileMode.Create, FileAccess.Write))
+                // The result is built in memory too, so the source is still whole when its tag list
+                // is read below.
+                using (System.IO.MemoryStream destStream = new System.IO.MemoryStream())
                 {
                     var dicomfile = DicomFile.Open(ms, FileReadOption.Default);
                     var allDicomDic = DicomDictionary.Default;
@@ -529,7 +531,10 @@ namespace DicomViewer.Logic.Dicom
                     "3",
                     "5",
                     "7",
-                    "9"
+                    "9",
+                    "B",
+                    "D",
+                    "F"
                 };
                         List<DicomTag> deleteDicomTags = new List<DicomTag>();
                         var loader = new DicomLoader();
@@ -539,10 +544,8 @@ namespace DicomViewer.Logic.Dicom
                         foreach (var dicomTagInfo in allDicomTags)
                         {
                             string group = dicomTagInfo.TagID.Split(',')[0];
-                            // Only the last hex digit of the group is checked, so a group is odd
-                            // exactly when that digit is 1, 3, 5, 7 or 9. Digits B, D and F are
-                            // not in the list, so groups such as 0009 are removed while 000B is
-                            // kept.
+                            // Only the last hex digit of the group is checked: a group is odd
+                            // exactly when that digit is 1, 3, 5, 7, 9, B, D or F.
                             var str = group.Substring(group.Length - 1, 1);
                             if (groupIds.Contains(str))
                             {
@@ -556,7 +559,8 @@ namespace DicomViewer.Logic.Dicom
                             dicomfile.Dataset.Remove(deleteDicomTag);
                         }
                     }
-                    dicomfile.Save(destFileStream);
+                    dicomfile.Save(destStream);
+                    File.WriteAllBytes(destFullFilePathName, destStream.ToArray());
                 }
             }
         }

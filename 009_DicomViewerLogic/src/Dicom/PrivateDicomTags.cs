@@ -52,9 +52,9 @@ namespace DicomViewer.Logic.Dicom
         /// </summary>
         public static void InitializeFromEntryDir()
         {
-            // The relative path resolves against the current working directory, not the executable
-            // folder.
-            string entryDir = Path.GetFullPath(EntryDir);
+            // The relative path resolves against the executable's folder, wherever the program is
+            // started from.
+            string entryDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, EntryDir));
             if (!Directory.Exists(entryDir))
             {
                 return;
@@ -71,7 +71,7 @@ namespace DicomViewer.Logic.Dicom
         /// </summary>
         public static void InitializeFromResource()
         {
-            string entryDir = Path.GetFullPath(EntryDir);
+            string entryDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, EntryDir));
             string jalnoRenFilePath = Path.Combine(entryDir, JalnoRenTagsFileName);
             // The embedded copy is used only when no file of that name sits in the entry
             // directory, so a local file replaces it.
@@ -82,7 +82,7 @@ namespace DicomViewer.Logic.Dicom
                 string baseNamespace = assembly.GetName().Name.ToString();
                 // The resource name is the assembly name plus the file name; if it is absent the
                 // stream is null and Initialize swallows the exception.
-                Stream stream = assembly.GetManifestResourceStream(baseNamespace + "." + JalnoRenTagsFileName);
+                using Stream stream = assembly.GetManifestResourceStream(baseNamespace + "." + JalnoRenTagsFileName);
                 string tempPath = Path.GetTempPath();
                 // GetTempFileName already returns a full path, so Combine yields that same path.
                 string tempFileName = Path.GetTempFileName();
@@ -92,6 +92,7 @@ namespace DicomViewer.Logic.Dicom
                 stream.Read(bytes, 0, bytes.Length);
                 File.WriteAllBytes(fullFileName, bytes);
                 DicomDictionary.Default.Load(fullFileName, DicomDictionaryFormat.XML);
+                File.Delete(fullFileName);
             }
         }
         #endregion

@@ -203,7 +203,7 @@ namespace DicomViewer.Logic.Update
             }
             catch (Exception ex)
             {
-
+                LogHelper.WriteErrorLog(ex.ToString());
             }
         }
 
@@ -215,10 +215,14 @@ namespace DicomViewer.Logic.Update
         {
             try
             {
-                // The setup date is the last write time of this file; FileInfo for a missing file
-                // gives a fixed placeholder date rather than throwing.
+                // The setup date is the last write time of this file; a missing file falls back to
+                // the executable's date.
                 string stfPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\sd.data";
                 FileInfo fi = new FileInfo(stfPath);
+                if (!fi.Exists)
+                {
+                    throw new FileNotFoundException(null, stfPath);
+                }
                 return fi.LastWriteTime;
             }
             catch (Exception ex)
