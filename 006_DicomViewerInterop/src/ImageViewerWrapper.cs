@@ -691,6 +691,7 @@ namespace DicomViewerInterop
             // char pointer.
             var idPtr = Marshal.StringToHGlobalUni(id).ToPointer();
             Module1.SI_SetVRPresets(viewHandle,(char*)idPtr);
+            Marshal.FreeHGlobal((IntPtr)idPtr);
         }
 
         /// <param name="windowHandle"> 调用SI_CreateBrowser返回的窗口句柄</param>
@@ -739,6 +740,7 @@ namespace DicomViewerInterop
             // the native export.
             var ptr = Marshal.StringToHGlobalUni(filePath).ToPointer();
             result = Module1.SI_ExortSegment2Nrrd(viewHandle, (char*)ptr);
+            Marshal.FreeHGlobal((IntPtr)ptr);
             return result;
         }
 
@@ -877,6 +879,7 @@ namespace DicomViewerInterop
             // The path is copied to unmanaged UTF-16. The native result becomes the success flag.
             var ptr = Marshal.StringToHGlobalUni(filePath).ToPointer();
             result = Module1.SI_SaveRegistrationResultInfo(viewhandle, (char*)ptr);
+            Marshal.FreeHGlobal((IntPtr)ptr);
             return result;
         }
         /// <summary>
@@ -892,6 +895,7 @@ namespace DicomViewerInterop
             var ptr = Marshal.StringToHGlobalUni(filePath).ToPointer();
             // Per the doc comment, this must be called before registration starts.
             index = Module1.SI_LoadRegistrationResultInfo(viewhandle, (char*)ptr);
+            Marshal.FreeHGlobal((IntPtr)ptr);
             return index;
         }
         /// <summary>
