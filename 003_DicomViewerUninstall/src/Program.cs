@@ -46,7 +46,7 @@ namespace DicomViewer.Uninstall
         {
             try
             {
-                RegistryKey key = Registry.ClassesRoot.OpenSubKey("*", false).OpenSubKey("shell", false).OpenSubKey(keyName, false);
+                using RegistryKey key = Registry.ClassesRoot.OpenSubKey("*", false).OpenSubKey("shell", false).OpenSubKey(keyName, false);
                 if (key == null)
                 {
                     return;
