@@ -1,4 +1,4 @@
-// Stand-in for the native viewer, the renderer that ImageViewerWrapper (006) drives. A renderer is
+// Stand-in for the native viewer, the renderer that ImageViewerWrapper (DicomViewerInterop) drives. A renderer is
 // not rebuilt: browser-creating functions hand out new view ids, every other call is recorded in
 // Module1.Calls, series loads allocate a MED_STRUCT_SERIES holding their file count, and the
 // registered notifications are raised where these calls give cause.

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Stand-in for the part of Windows' network adapter setup that 001's GetMacAddressByNIF reads. When
+# Stand-in for the part of Windows' network adapter setup that HWHelper's GetMacAddressByNIF reads. When
 # Windows installs an adapter it writes
 #   HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\Network\{4D36E972-E325-11CE-BFC1-08002BE10318}\ID\Connection
 # with its PnpInstanceID; Mono's registry has none. For each adapter in /sys/class/net whose device
