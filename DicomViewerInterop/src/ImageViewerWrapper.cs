@@ -35,13 +35,10 @@ namespace DicomViewerInterop
         /// <param name="windowSafeHWND">窗口句柄</param>
         unsafe public static int CreateBrowser(IntPtr windowSafeHWND)
         {
-            int windowHandle;
             // The window handle is passed to the native side as a raw HWND pointer. IntPtr.Zero is
             // passed through unchecked. The int returned is the id every other method here expects
             // as windowHandle or viewHandle.
-            var temp = Module1.SI_CreateBrowser((HWND__*)windowSafeHWND.ToPointer());
-            windowHandle = temp;
-            return windowHandle;
+            return Module1.SI_CreateBrowser((HWND__*)windowSafeHWND.ToPointer());
         }
 
         /// <summary>
@@ -222,11 +219,11 @@ namespace DicomViewerInterop
         /// <summary>
         /// 调用SI_CreateBrowser返回的窗口句柄 The view handle is created by calling function SI_CreateBrowser.
         /// </summary>
-        unsafe public static void SetSeries(int windowHandle, IntPtr intPtr)
+        unsafe public static void SetSeries(int windowHandle, IntPtr seriesPtr)
         {
             // The pointer is reinterpreted with no check. It must point to a live
             // MED_STRUCT_SERIES, and IntPtr.Zero is forwarded as a null pointer.
-            TALSAVEX.MED_STRUCT_SERIES* seriesData = (TALSAVEX.MED_STRUCT_SERIES*) intPtr.ToPointer();
+            TALSAVEX.MED_STRUCT_SERIES* seriesData = (TALSAVEX.MED_STRUCT_SERIES*) seriesPtr.ToPointer();
             Module1.SI_SetSeries(windowHandle, seriesData);
         }
 
@@ -358,8 +355,7 @@ namespace DicomViewerInterop
         /// <param name="windowSafeHWND">窗口句柄</param>
         unsafe public static int CreateMPRBrowser(IntPtr windowSafeHWND)
         {
-            var handle = Module1.SI_CreateOrthoMPR((HWND__*) windowSafeHWND.ToPointer());
-            return handle;
+            return Module1.SI_CreateOrthoMPR((HWND__*)windowSafeHWND.ToPointer());
         }
         /// <summary>
         /// 设置3D浏览器调鼠标动作
@@ -379,8 +375,7 @@ namespace DicomViewerInterop
 
         unsafe public static int CreateFusionBrowser(IntPtr windowSafeHWND)
         {
-            var handle = Module1.SI_CreateFusionView((HWND__*)windowSafeHWND.ToPointer());
-            return handle;
+            return Module1.SI_CreateFusionView((HWND__*)windowSafeHWND.ToPointer());
         }
         public static void SetFusionViewMouseAction(int windowHandle, SIEMouseButton button, SIEFusionMouseAction action)
         {
@@ -390,11 +385,11 @@ namespace DicomViewerInterop
         /// <summary>
         /// The view handle is created by calling function SI_CreateFusionView.
         /// </summary>
-        unsafe public static void SetFusionSeries(int windowHandle, IntPtr intPtr)
+        unsafe public static void SetFusionSeries(int windowHandle, IntPtr seriesPtr)
         {
             // Same pointer contract as SetSeries, but the series goes to the fusion view created
             // by CreateFusionBrowser.
-            TALSAVEX.MED_STRUCT_SERIES* seriesData = (TALSAVEX.MED_STRUCT_SERIES*)intPtr.ToPointer();
+            TALSAVEX.MED_STRUCT_SERIES* seriesData = (TALSAVEX.MED_STRUCT_SERIES*)seriesPtr.ToPointer();
             Module1.SI_SetFusionSeries(windowHandle, seriesData);
         }
 
@@ -418,8 +413,7 @@ namespace DicomViewerInterop
 
         unsafe public static int CreateNineGridBrowser(IntPtr windowSafeHWND)
         {
-            var handle = Module1.SI_CreateNineGrid((HWND__*)windowSafeHWND.ToPointer());
-            return handle;
+            return Module1.SI_CreateNineGrid((HWND__*)windowSafeHWND.ToPointer());
         }
         public static void SetNineViewMouseAction(int windowHandle, SIEMouseButton button, SIEMPRMouseAction action)
         {
@@ -430,8 +424,7 @@ namespace DicomViewerInterop
 
         unsafe public static int CreateMixedBrowser(IntPtr windowSafeHWND)
         {
-            var handle = Module1.SI_CreateMixedView((HWND__*)windowSafeHWND.ToPointer());
-            return handle;
+            return Module1.SI_CreateMixedView((HWND__*)windowSafeHWND.ToPointer());
         }
         public static void SetMixedViewMouseAction(int windowHandle, SIEMouseButton button, SIEFusionMouseAction action)
         {
@@ -517,20 +510,10 @@ namespace DicomViewerInterop
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public static bool ValidateUnit(int windowHandle, SIEPixelWWWLUnit intputUnit)
+        public static bool ValidateUnit(int windowHandle, SIEPixelWWWLUnit inputUnit)
         {
-            byte temp;
             // Any nonzero native result counts as valid. Only 0 maps to false.
-            if (Module1.SI_ValidateUnit(windowHandle, (TALSAVEX.SIE_PixelWWWLUnit)intputUnit) != 0)
-            {
-                temp = 1;
-            }
-            else
-            {
-                temp = 0;
-            }
-            bool isValidate = temp != 0;
-            return isValidate;
+            return Module1.SI_ValidateUnit(windowHandle, (TALSAVEX.SIE_PixelWWWLUnit)inputUnit) != 0;
         }
 
         /// <summary>
@@ -538,13 +521,10 @@ namespace DicomViewerInterop
         /// </summary>
         public static void SetMixedConfig(int windowHandle, SIESINGLEviewtype type1, SIESINGLEviewtype type2, SIESINGLEviewtype type3)
         {
-            TALSAVEX.SIE_SINGLE_viewtype viewType3, viewType2;
-            TALSAVEX.SIE_SINGLE_viewtype viewType1 = (TALSAVEX.SIE_SINGLE_viewtype) type1;
-            viewType2 = (TALSAVEX.SIE_SINGLE_viewtype) type2;
-            viewType3 = (TALSAVEX.SIE_SINGLE_viewtype) type3;
             // Only the three view types are stored here. The layout itself is applied separately,
             // for example through SetMixedLayout.
-            Module1.SI_SetMixedConifg(windowHandle, viewType1, viewType2, viewType3);
+            Module1.SI_SetMixedConifg(windowHandle, (TALSAVEX.SIE_SINGLE_viewtype) type1,
+                (TALSAVEX.SIE_SINGLE_viewtype) type2, (TALSAVEX.SIE_SINGLE_viewtype) type3);
         }
 
         public static void SetMixedLayout(int windowHandle, int row, int col)
@@ -556,8 +536,7 @@ namespace DicomViewerInterop
         {
             // The direction is cast numerically, so the managed enum values must match the native
             // ones.
-            TALSAVEX.SIE_NINEGRID_Direction dir = (TALSAVEX.SIE_NINEGRID_Direction) direction;
-            Module1.SI_SetNineGridPolicy(windowHandle, dir);
+            Module1.SI_SetNineGridPolicy(windowHandle, (TALSAVEX.SIE_NINEGRID_Direction) direction);
         }
 
         /// <summary>
@@ -568,18 +547,12 @@ namespace DicomViewerInterop
         {
             // Per the doc comment, this must be set during initialisation, before the views are
             // shown, or view counts go wrong.
-            TALSAVEX.SIE_MPR_Orientation oriTypeThird, oriTypeSecond, oriTypeFirst;
-            TALSAVEX.SIE_NINEGRID_View view3Third, view2Second;
-            TALSAVEX.SIE_NINEGRID_View viewTypeFirst = (TALSAVEX.SIE_NINEGRID_View) view1;
-            view2Second = (TALSAVEX.SIE_NINEGRID_View) view2;
-            view3Third = (TALSAVEX.SIE_NINEGRID_View) view3;
-            oriTypeFirst = (TALSAVEX.SIE_MPR_Orientation) ori1;
-            oriTypeSecond = (TALSAVEX.SIE_MPR_Orientation) ori2;
-            oriTypeThird = (TALSAVEX.SIE_MPR_Orientation) ori3;
             // The arguments are passed in pairs: view1 with ori1, view2 with ori2, view3 with
             // ori3.
-            Module1.SI_SetNineGridConfig(windowHandle, viewTypeFirst, view2Second, view3Third, oriTypeFirst, oriTypeSecond, oriTypeThird);
-
+            Module1.SI_SetNineGridConfig(windowHandle, (TALSAVEX.SIE_NINEGRID_View) view1,
+                (TALSAVEX.SIE_NINEGRID_View) view2, (TALSAVEX.SIE_NINEGRID_View) view3,
+                (TALSAVEX.SIE_MPR_Orientation) ori1, (TALSAVEX.SIE_MPR_Orientation) ori2,
+                (TALSAVEX.SIE_MPR_Orientation) ori3);
         }
 
         public static void SetNegative(int windowHandle, [MarshalAs(UnmanagedType.U1)] bool select)
@@ -601,10 +574,10 @@ namespace DicomViewerInterop
             TALSAVEX.SIE_CaptureView viewType = (TALSAVEX.SIE_CaptureView) type;
             // StringToHGlobalUni copies the path into unmanaged memory as null-terminated UTF-16,
             // which is what the native char pointer reads.
-            char* temPcaptureView = (char*) Marshal
+            char* pathPtr = (char*) Marshal
                 .StringToHGlobalUni(path)
                 .ToPointer();
-            Module1.SI_ExportSeries(windowHandle, temPcaptureView, png, video, rate, viewType);
+            Module1.SI_ExportSeries(windowHandle, pathPtr, png, video, rate, viewType);
         }
 
         public static void ExportSeriesStop(int windowHandle)
@@ -623,10 +596,10 @@ namespace DicomViewerInterop
         {
             TALSAVEX.SIE_CaptureView viewType = (TALSAVEX.SIE_CaptureView)type;
             // The path is copied to unmanaged UTF-16 the same way as in ExportSeries.
-            char* temPcaptureView = (char*)Marshal
+            char* pathPtr = (char*)Marshal
                 .StringToHGlobalUni(path)
                 .ToPointer();
-            Module1.SI_ExportSeries2DICOM(windowHandle, temPcaptureView, viewType);
+            Module1.SI_ExportSeries2DICOM(windowHandle, pathPtr, viewType);
         }
 
         /// <summary>
@@ -666,8 +639,7 @@ namespace DicomViewerInterop
         public static bool GetMPRObliqueState(int viewHandle)
         {
             // The native bool is returned unchanged as a one-byte value.
-            var state = Module1.SI_GetMPRObliqueState(viewHandle);
-            return state;
+            return Module1.SI_GetMPRObliqueState(viewHandle);
         }
 
         public static void SetRoiArrowSize(int viewHandle, int size)
@@ -735,11 +707,10 @@ namespace DicomViewerInterop
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public static bool ExortSegment2Nrrd(int viewHandle, string filePath)
         {
-            bool result;
             // The file path is copied to unmanaged UTF-16. The returned bool comes straight from
             // the native export.
             var ptr = Marshal.StringToHGlobalUni(filePath).ToPointer();
-            result = Module1.SI_ExortSegment2Nrrd(viewHandle, (char*)ptr);
+            bool result = Module1.SI_ExortSegment2Nrrd(viewHandle, (char*)ptr);
             Marshal.FreeHGlobal((IntPtr)ptr);
             return result;
         }
@@ -765,9 +736,9 @@ namespace DicomViewerInterop
         /// 设置视图的ROI线宽
         /// </summary>
         /// <param name="viewHandle">视图窗口句柄</param>
-        public static void SetRoiLineWidth(int viewHandle, int Width)
+        public static void SetRoiLineWidth(int viewHandle, int width)
         {
-            Module1.SI_SetRoiLineWidth(viewHandle, Width);
+            Module1.SI_SetRoiLineWidth(viewHandle, width);
         }
 
         public static void SetSphereBrushRadius(double radius)
@@ -810,9 +781,9 @@ namespace DicomViewerInterop
             Module1.SI_RemoveCurrentBrushVOI(windowHandle);
         }
 
-        public static void SetSegmentVisiblebyID(int viewHandle, int d, [MarshalAs(UnmanagedType.U1)] bool bVisible) 
+        public static void SetSegmentVisiblebyID(int viewHandle, int id, [MarshalAs(UnmanagedType.U1)] bool bVisible) 
         {
-            Module1.SI_SetSegmentVisiblebyID(viewHandle, d,bVisible);
+            Module1.SI_SetSegmentVisiblebyID(viewHandle, id,bVisible);
         }
         public static void SetDicomTagAnonymization(int viewHandle, [MarshalAs(UnmanagedType.U1)] bool bTurn)
         {
@@ -831,8 +802,7 @@ namespace DicomViewerInterop
         /// <param name="windowSafeHWND">窗口句柄</param>
         unsafe public static int CreateCPRBrowser(IntPtr windowSafeHWND)
         {
-            var handle = Module1.SI_CreateViewCPR((HWND__*)windowSafeHWND.ToPointer());
-            return handle;
+            return Module1.SI_CreateViewCPR((HWND__*)windowSafeHWND.ToPointer());
         }
         /// <summary>
         /// 设置CPRview鼠标事件
@@ -875,10 +845,9 @@ namespace DicomViewerInterop
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public static bool SaveRegistrationResultInfo(int viewhandle, string filePath)
         {
-            bool result;
             // The path is copied to unmanaged UTF-16. The native result becomes the success flag.
             var ptr = Marshal.StringToHGlobalUni(filePath).ToPointer();
-            result = Module1.SI_SaveRegistrationResultInfo(viewhandle, (char*)ptr);
+            bool result = Module1.SI_SaveRegistrationResultInfo(viewhandle, (char*)ptr);
             Marshal.FreeHGlobal((IntPtr)ptr);
             return result;
         }
@@ -889,12 +858,11 @@ namespace DicomViewerInterop
         /// <param name="filePath">文件路径</param>
         unsafe public static int LoadRegistrationResultInfo(int viewhandle, string filePath)
         {
-            int index;
             // The path is copied to unmanaged UTF-16. The int the native side returns is handed
             // back unchanged.
             var ptr = Marshal.StringToHGlobalUni(filePath).ToPointer();
             // Per the doc comment, this must be called before registration starts.
-            index = Module1.SI_LoadRegistrationResultInfo(viewhandle, (char*)ptr);
+            int index = Module1.SI_LoadRegistrationResultInfo(viewhandle, (char*)ptr);
             Marshal.FreeHGlobal((IntPtr)ptr);
             return index;
         }
@@ -927,14 +895,12 @@ namespace DicomViewerInterop
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public static bool ExportCPRSeries(int viewHandle, string path)
         {
-            bool result;
             // The path is copied to unmanaged UTF-16 before the CPR export call.
             var ptr = Marshal.StringToHGlobalUni(path).ToPointer();
             Module1.SI_ExportCPRSeries(viewHandle, (char*)ptr);
             // The native call's result is not read here, so this method returns true once the call
             // returns.
-            result = true;
-            return result;
+            return true;
         }
         /// <summary>
         /// 重建控制点的移动，将结果恢复到上次重建的结果
@@ -978,55 +944,48 @@ namespace DicomViewerInterop
         /// <summary>
         /// Raises the notify location series selected.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifyLocationSeriesSelected(int value0) => NotifyLocationSeriesSelected?.Invoke(value0);
+        protected void raise_NotifyLocationSeriesSelected(int windowHandle) => NotifyLocationSeriesSelected?.Invoke(windowHandle);
 
-        public event Action<DicomViewerInterop.SISImageIndex> NotifySeriesImageIndex;
+        public event Action<SISImageIndex> NotifySeriesImageIndex;
 
         /// <summary>
         /// Raises the notify series image index.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifySeriesImageIndex(DicomViewerInterop.SISImageIndex value0) => NotifySeriesImageIndex?.Invoke(value0);
+        protected void raise_NotifySeriesImageIndex(SISImageIndex index) => NotifySeriesImageIndex?.Invoke(index);
 
-        public event Action<DicomViewerInterop.SISStatusWWWL> NotifySeriesWWWL;
+        public event Action<SISStatusWWWL> NotifySeriesWWWL;
 
 
         /// <summary>
         /// Raises the notify series WWWL.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifySeriesWWWL(DicomViewerInterop.SISStatusWWWL value0) => NotifySeriesWWWL?.Invoke(value0);
-        public event Action<DicomViewerInterop.SISExportSeriesProgess> NotifyExportSeriesPorgess;
+        protected void raise_NotifySeriesWWWL(SISStatusWWWL wwwl) => NotifySeriesWWWL?.Invoke(wwwl);
+        public event Action<SISExportSeriesProgess> NotifyExportSeriesPorgess;
 
         /// <summary>
         /// Raises the notify export series porgess.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifyExportSeriesPorgess(DicomViewerInterop.SISExportSeriesProgess value0) => NotifyExportSeriesPorgess?.Invoke(value0);
+        protected void raise_NotifyExportSeriesPorgess(SISExportSeriesProgess progress) => NotifyExportSeriesPorgess?.Invoke(progress);
 
-        public event Action<DicomViewerInterop.SISStatusROI3DSelected> NotifyROI3DSelected;
+        public event Action<SISStatusROI3DSelected> NotifyROI3DSelected;
 
         /// <summary>
         /// Raises the notify ROI3 d selected.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifyROI3DSelected(DicomViewerInterop.SISStatusROI3DSelected value0) => NotifyROI3DSelected?.Invoke(value0);
+        protected void raise_NotifyROI3DSelected(SISStatusROI3DSelected selected) => NotifyROI3DSelected?.Invoke(selected);
 
         public event Action<SISEventSegmentList> NotifyUpdataSegmentList;
 
         /// <summary>
         /// Raises the notify updata segment list.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifyUpdataSegmentList(SISEventSegmentList value0) => NotifyUpdataSegmentList?.Invoke(value0);
-        public event Action<DicomViewerInterop.SISExportCPRSeriesProgess> NotifyExportCPRSeriesPorgess;
+        protected void raise_NotifyUpdataSegmentList(SISEventSegmentList segments) => NotifyUpdataSegmentList?.Invoke(segments);
+        public event Action<SISExportCPRSeriesProgess> NotifyExportCPRSeriesPorgess;
 
         /// <summary>
         /// Raises the notify export CPR series porgess.
         /// </summary>
-        /// <param name="value0">The value0.</param>
-        protected void raise_NotifyExportCPRSeriesPorgess(DicomViewerInterop.SISExportCPRSeriesProgess value0) => NotifyExportCPRSeriesPorgess?.Invoke(value0);
+        protected void raise_NotifyExportCPRSeriesPorgess(SISExportCPRSeriesProgess progress) => NotifyExportCPRSeriesPorgess?.Invoke(progress);
 
         private void NotifyLocationSeriesSelectedCallBack(int windowHandle)
         {
@@ -1042,14 +1001,14 @@ namespace DicomViewerInterop
             raise_NotifySeriesImageIndex(index);
         }
 
-        private void NotifySeriesWWWLCallBack(SISStatusWWWL index)
+        private void NotifySeriesWWWLCallBack(SISStatusWWWL wwwl)
         {
-            raise_NotifySeriesWWWL(index);
+            raise_NotifySeriesWWWL(wwwl);
         }
 
-        private void NotifyExportSeriesPorgessCallBack(SISExportSeriesProgess index)
+        private void NotifyExportSeriesPorgessCallBack(SISExportSeriesProgess progress)
         {
-            raise_NotifyExportSeriesPorgess(index);
+            raise_NotifyExportSeriesPorgess(progress);
         }
           
         private void NotifyROI3DSelectedCallBack(SISStatusROI3DSelected selected)
@@ -1057,15 +1016,15 @@ namespace DicomViewerInterop
             raise_NotifyROI3DSelected(selected);
         }
 
-        private void NotifyExportCPRSeriesPorgessCallBack(SISExportCPRSeriesProgess index)
+        private void NotifyExportCPRSeriesPorgessCallBack(SISExportCPRSeriesProgess progress)
         {
-            raise_NotifyExportCPRSeriesPorgess(index);
+            raise_NotifyExportCPRSeriesPorgess(progress);
         }
 
-        private void UpdataSegmentListCallBack(SISEventSegmentList A_0)
+        private void UpdataSegmentListCallBack(SISEventSegmentList segments)
         {
             // The segment list payload is forwarded unchanged to NotifyUpdataSegmentList.
-            raise_NotifyUpdataSegmentList(A_0);
+            raise_NotifyUpdataSegmentList(segments);
         }
 
 

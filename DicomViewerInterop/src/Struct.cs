@@ -189,9 +189,6 @@ namespace DicomViewerInterop
             IsShowRadius = true;
             IsShowWidth = true;
             IsShowHeight = true;
-            // IsShowPeak is set twice here, so removing one of the two assignments changes
-            // nothing.
-            IsShowPeak = true;
             IsShowTlg = true;
         }
 
@@ -227,7 +224,7 @@ namespace DicomViewerInterop
     //  
     public class MEDThumbnailData
     {
-        public MEDThumbnailData(int c)
+        public MEDThumbnailData(int pixelCount)
         {
             result = false;
             // This starts at 1, not 0, unlike the other numeric fields.
@@ -236,7 +233,7 @@ namespace DicomViewerInterop
             height = 0;
             // The buffer length comes from the caller and is fixed here; width and height start at
             // 0 and are not checked against it.
-            pixel = new Byte[c];
+            pixel = new Byte[pixelCount];
         }
 
         public Boolean result;
