@@ -2,7 +2,6 @@ using System.Threading;
 
 namespace SetUpAfterCommand
 {
-    using SetUpAfterCommand;
     using System;
     using System.Diagnostics;
 
@@ -22,7 +21,7 @@ namespace SetUpAfterCommand
             // regsvr32 with /s registers the COM server silently; the caller must pass the path
             // already quoted so spaces survive.
             const string path = "regsvr32.exe";
-            string arguments = $"{"/s"} {filePath}";
+            string arguments = $"/s {filePath}";
             ProcessHelper.StartProcess(path, arguments, true);
         }
 
@@ -45,7 +44,7 @@ namespace SetUpAfterCommand
             const string path = "regsvr32.exe";
             // /u unregisters instead of registering; the process is started without waiting, so it
             // may still be running when this returns.
-            string arguments = $"{"/u /s"} {filePath}";
+            string arguments = $"/u /s {filePath}";
             ProcessHelper.StartProcess(path, arguments, true);
         }
     }

@@ -5,9 +5,6 @@ using System.IO;
 
 namespace SetUpAfterCommand
 {
-    using System;
-    using System.IO;
-
     class Program
     {
         static string extension = ".dcm";
@@ -201,18 +198,18 @@ namespace SetUpAfterCommand
         /// </summary>
         private static string GetDescription()
         {
-            string floffy = "Open with 小赛看看 DICOM Viewer";
+            string label = "Open with 小赛看看 DICOM Viewer";
             string xmlFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "//BeeViewer//Config//paraConfig.xml";
             if (File.Exists(xmlFile))
             {
                 ParaConfigDto paraConfig = CommonXmlSerializer.DeserializeFromFile<ParaConfigDto>(xmlFile);
                 if (paraConfig.Language != "zh-CN")
                 {
-                    floffy = "Open with Bee DICOM Viewer";
+                    label = "Open with Bee DICOM Viewer";
                 }
             }
 
-            return floffy;
+            return label;
         }
 
         /// <summary>
@@ -220,7 +217,7 @@ namespace SetUpAfterCommand
         /// this method then deletes.
         /// </summary>
         private static void Uninstall() {
-            UninstalBtunmbail();
+            UninstallThumbnail();
             try {
                 RegistryKey softwareClass;
                 softwareClass = Registry.ClassesRoot.OpenSubKey("*", true).OpenSubKey("shell", true);
@@ -253,7 +250,7 @@ namespace SetUpAfterCommand
             SetDefaultIconAndOpenCommand();
             Win32Api.SHChangeNotify(0x8000000, 0, IntPtr.Zero, IntPtr.Zero);
         }
-        private static void UninstalBtunmbail()
+        private static void UninstallThumbnail()
         {
             try
             {
@@ -261,8 +258,8 @@ namespace SetUpAfterCommand
                 string exePath = GetExePath();
                 if (!string.IsNullOrEmpty(exePath) && File.Exists(exePath))
                 {
-                    string thunbnailDllPath = Path.Combine(Path.GetDirectoryName(exePath), "BeeThunmbnailHandler.dll");
-                    BeeThumbnailManager.UninstallDicomThumbnailAndReleaseFile($"\"{thunbnailDllPath}\"");
+                    string thumbnailDllPath = Path.Combine(Path.GetDirectoryName(exePath), "BeeThunmbnailHandler.dll");
+                    BeeThumbnailManager.UninstallDicomThumbnailAndReleaseFile($"\"{thumbnailDllPath}\"");
                 }
             }
             catch (Exception e)
