@@ -21,27 +21,27 @@ namespace DicomViewer.Logic
         {
             if(args!=null && args.Length > 0)
             {
-                int location = args.ToList().IndexOf("-a");
-                int location1 = args.ToList().IndexOf("-A");
-                int Max = Math.Max(location, location1);
+                int lowerIndex = args.ToList().IndexOf("-a");
+                int upperIndex = args.ToList().IndexOf("-A");
+                int flagIndex = Math.Max(lowerIndex, upperIndex);
                 // Only a "-a" or "-A" flag after the first argument counts; a flag at index 0 or
-                // absent gives Max of 0 or -1 and nothing is forwarded.
-                if (Max > 0)
+                // absent gives an index of 0 or -1 and nothing is forwarded.
+                if (flagIndex > 0)
                 {
                     string procName = "BeeViewer";
-                    Process[] myProcess = Process.GetProcessesByName(procName);
+                    Process[] viewers = Process.GetProcessesByName(procName);
                     // The count includes this process, so more than one means another instance is
                     // already running.
-                    if (myProcess.Length > 1)
+                    if (viewers.Length > 1)
                     {
                         //相当于查找窗口句柄的标题 
-                        string TxtSearch = "Bee DICOM Viewer " + FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion.Substring(0, 5);
+                        string englishTitle = "Bee DICOM Viewer " + FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion.Substring(0, 5);
                         // Both window titles are tried because the version suffix is the first
                         // five characters of ProductVersion and either title may be in use;
                         // Substring throws if the version string is shorter than five characters.
-                        string TxtSearch1 = "小赛看看 DICOM Viewer " + FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion.Substring(0, 5);
-                        bool found = ArgsHanle(args, TxtSearch);
-                        found |= ArgsHanle(args, TxtSearch1);
+                        string chineseTitle = "小赛看看 DICOM Viewer " + FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion.Substring(0, 5);
+                        bool found = SendArgsToWindows(args, englishTitle);
+                        found |= SendArgsToWindows(args, chineseTitle);
                         // Exits only when a window took the arguments; otherwise this instance
                         // opens them itself.
                         if (found)
@@ -53,48 +53,47 @@ namespace DicomViewer.Logic
             }
         }
 
-        private static bool ArgsHanle(string[] args, string title)
+        private static bool SendArgsToWindows(string[] args, string title)
         {
             // Arguments are joined with "?" so the receiving window must split on the same
             // character.
             string arg = string.Join("?", args);
-            byte[] sarr = System.Text.Encoding.Default.GetBytes(arg);
-            int len = sarr.Length;
+            byte[] bytes = Encoding.Default.GetBytes(arg);
             CopyDataStruct cds;
-            cds.dwData = (IntPtr)Convert.ToInt16("1101");
+            cds.dwData = (IntPtr)1101;
             // The byte count covers the Default-encoded string plus one for the terminating null.
-            cds.cbData = len + 1;
+            cds.cbData = bytes.Length + 1;
             cds.lpData = arg;
 
-            IntPtr WINDOW_HANDLE = Win32Api.FindWindow(null, title);
-            if (WINDOW_HANDLE != default(IntPtr))
+            IntPtr windowHandle = Win32Api.FindWindow(null, title);
+            if (windowHandle != IntPtr.Zero)
             {
                 int swpFlag = SW_SHOWNA;
                 //判断目标窗口状态
-                if (0 == Win32Api.GetWindowState(WINDOW_HANDLE))
+                if (0 == Win32Api.GetWindowState(windowHandle))
                 {
                     swpFlag = SW_SHOWMAXIMIZED;
                 }
-                Win32Api.SetForegroundWindow(WINDOW_HANDLE); //把要显示的窗口设为活动窗口
-                Win32Api.ShowWindow(WINDOW_HANDLE, swpFlag);//把要显示的窗口显示出来
+                Win32Api.SetForegroundWindow(windowHandle); //把要显示的窗口设为活动窗口
+                Win32Api.ShowWindow(windowHandle, swpFlag);//把要显示的窗口显示出来
                 // SendMessage blocks until the target window has processed WM_COPYDATA.
-                Win32Api.SendMessage(WINDOW_HANDLE, WM_COPYDATA, 0, ref cds);
+                Win32Api.SendMessage(windowHandle, WM_COPYDATA, 0, ref cds);
                 // Walks the other top-level windows with the same title, after the one found first.
-                IntPtr preSon = WINDOW_HANDLE;
-                while ((preSon = Win32Api.FindWindowEx(IntPtr.Zero, preSon, null, title)) != IntPtr.Zero)
+                IntPtr nextWindow = windowHandle;
+                while ((nextWindow = Win32Api.FindWindowEx(IntPtr.Zero, nextWindow, null, title)) != IntPtr.Zero)
                 {
                     swpFlag = SW_SHOWNA;
                     //判断目标窗口状态
-                    if (0 == Win32Api.GetWindowState(preSon))
+                    if (0 == Win32Api.GetWindowState(nextWindow))
                     {
                         swpFlag = SW_SHOWMAXIMIZED;
                     }
-                    Win32Api.SetForegroundWindow(preSon); //把要显示的窗口设为活动窗口
-                    Win32Api.ShowWindow(preSon, swpFlag);//把要显示的窗口显示出来
-                    Win32Api.SendMessage(preSon, WM_COPYDATA, 0, ref cds);
+                    Win32Api.SetForegroundWindow(nextWindow); //把要显示的窗口设为活动窗口
+                    Win32Api.ShowWindow(nextWindow, swpFlag);//把要显示的窗口显示出来
+                    Win32Api.SendMessage(nextWindow, WM_COPYDATA, 0, ref cds);
                 }
             }
-            return WINDOW_HANDLE != default(IntPtr);
+            return windowHandle != IntPtr.Zero;
         }
     }
 }
