@@ -7,21 +7,21 @@ namespace DicomViewer.Logic
     /// Keeps, per key, the native view-linking group id so linked views can be switched on or off
     /// together.
     /// </summary>
-    public class CorrSerIesManager
+    public class CorrSeriesManager
     {
-        public static CorrSerIesManager Instance { get; set; }
+        public static CorrSeriesManager Instance { get; set; }
 
         /// <summary>
         /// key为关联键，value为关联信息
         /// </summary>
         private Dictionary<string,CorrelationInfo>AllSeriesCorrelation { get; set; }
 
-        static CorrSerIesManager()
+        static CorrSeriesManager()
         {
-            Instance = new CorrSerIesManager();
+            Instance = new CorrSeriesManager();
         }
 
-        public CorrSerIesManager()
+        public CorrSeriesManager()
         {
             AllSeriesCorrelation = new Dictionary<string,CorrelationInfo>();
         }
@@ -65,13 +65,13 @@ namespace DicomViewer.Logic
 
         public void SetViewsCooperation(string key,SIECooperationAction action,bool connect)
         {
-            int relativeViewsID = this.GetRelationViewsIDByKey(key);
+            int relationViewsID = this.GetRelationViewsIDByKey(key);
 
             // Ids of zero or below, including the -1 for an unknown key, are skipped so the native
             // call only sees registered groups.
-            if (relativeViewsID > 0)
+            if (relationViewsID > 0)
             {
-                 ImageViewerWrapper.SetViewsCooperation(relativeViewsID,action,connect);
+                 ImageViewerWrapper.SetViewsCooperation(relationViewsID,action,connect);
             }
         }
 

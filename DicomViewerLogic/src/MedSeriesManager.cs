@@ -40,7 +40,7 @@ namespace DicomViewer.Logic
             SeriesInfo info = null;
             // The key is built from the first readable DICOM file in the folder; see
             // GetPatientNameAndSeriesInstanceUidFromFiles for when it is unique per call.
-            string seriesKey = this.GetPatientNameASeriesInstanceUidFromFolder(folder);
+            string seriesKey = this.GetPatientNameAndSeriesInstanceUidFromFolder(folder);
 
             //如果已有该序列
             if (this.AllSeries.ContainsKey(seriesKey))
@@ -140,7 +140,7 @@ namespace DicomViewer.Logic
             return string.Empty;
         }
 
-        private string GetPatientNameASeriesInstanceUidFromFolder(string folder)
+        private string GetPatientNameAndSeriesInstanceUidFromFolder(string folder)
         {
             string[] allFiles = Directory.GetFiles(folder);
             return this.GetPatientNameAndSeriesInstanceUidFromFiles(allFiles);
@@ -172,15 +172,15 @@ namespace DicomViewer.Logic
                     // key creation.
                     try
                     {
-                        string instanseN = dicomFile.Dataset.GetString(DicomTag.InstanceNumber);
-                        instanseN = string.IsNullOrEmpty(instanseN) ? "0" : instanseN;
-                        instanceNumber = Convert.ToInt32(instanseN);
+                        string instanceNumberText = dicomFile.Dataset.GetString(DicomTag.InstanceNumber);
+                        instanceNumberText = string.IsNullOrEmpty(instanceNumberText) ? "0" : instanceNumberText;
+                        instanceNumber = Convert.ToInt32(instanceNumberText);
                     }
                     catch { }
-                    string s = dicomFile.Dataset.GetString(DicomTag.Modality);
+                    string modality = dicomFile.Dataset.GetString(DicomTag.Modality);
                     // XA series always get a fresh GUID, so they are never shared and each load
                     // creates its own native series.
-                    if (s.Trim().ToLower() == "xa")
+                    if (modality.Trim().ToLower() == "xa")
                     {
                         return Guid.NewGuid().ToString();
                     }

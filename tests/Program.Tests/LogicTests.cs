@@ -103,7 +103,7 @@ namespace Program.Tests
         [Fact]
         public void CorrelationGroupsReachTheNativeViewerOnlyAboveZero()
         {
-            var manager = new CorrSerIesManager();
+            var manager = new CorrSeriesManager();
             manager.AddCorrelation("pet-ct", 5, new List<int> { 1, 2 });
             manager.AddCorrelation("pet-ct", 9, new List<int> { 3 });
             manager.AddCorrelation("none", 0, new List<int>());
