@@ -17,8 +17,7 @@ namespace DicomViewer.Logic.Dicom
     {
         public virtual string GetTagInfoByTag(DicomDataset dataSet, DicomTag tag)
         {
-            var value = dataSet.Contains(tag) ? dataSet.GetString(tag) : string.Empty;
-            return value;
+            return dataSet.Contains(tag) ? dataSet.GetString(tag) : string.Empty;
         }
 
         /// <summary>
@@ -27,8 +26,7 @@ namespace DicomViewer.Logic.Dicom
         /// </summary>
         public virtual string GetTagInfoByTag2(DicomDataset dataSet, DicomTag tag)
         {
-            var value = dataSet.Contains(tag) ? dataSet.GetString(tag) : string.Empty;
-            return value;
+            return dataSet.Contains(tag) ? dataSet.GetString(tag) : string.Empty;
         }
 
         /// <summary>
@@ -96,8 +94,8 @@ namespace DicomViewer.Logic.Dicom
     {
         public override string GetTagInfoByTag(DicomDataset dataSet, DicomTag tag)
         {
-            var bytes = dataSet.Contains(tag) == true ? dataSet.GetValues<byte>(tag) : new byte[0];
-            var str = dataSet.Contains(tag) == true ? dataSet.GetString(tag) : string.Empty;
+            var bytes = dataSet.Contains(tag) ? dataSet.GetValues<byte>(tag) : new byte[0];
+            var str = dataSet.Contains(tag) ? dataSet.GetString(tag) : string.Empty;
             // Re-decoding is only tried for Chinese bytes that are valid GBK but not valid UTF-8,
             // so ASCII and UTF-8 text is returned as read.
             var contain = bytes.ContainChinese();
@@ -106,7 +104,7 @@ namespace DicomViewer.Logic.Dicom
                 var isUtf8 = bytes.IsUTF8Code();
                 if (bytes.IsGBKCode() && !isUtf8)
                 {
-                    str = System.Text.Encoding.Default.GetString(bytes);
+                    str = Encoding.Default.GetString(bytes);
                 }
             }
 
@@ -158,7 +156,7 @@ namespace DicomViewer.Logic.Dicom
                             var isUtf8 = bytes.IsUTF8Code();
                             if (bytes.IsGBKCode() && !isUtf8)
                             {
-                                itemInfo.Value = System.Text.Encoding.Default.GetString(bytes);
+                                itemInfo.Value = Encoding.Default.GetString(bytes);
                             }
                         }
 

@@ -16,8 +16,7 @@ namespace DicomViewer.Logic.Dicom
     {
 		public override string GetTagInfoByTag(DicomDataset dataSet, DicomTag tag)
 		{
-			string result = dataSet.Contains(tag) ? dataSet.GetString(tag) : String.Empty;
-			return result;
+			return dataSet.Contains(tag) ? dataSet.GetString(tag) : String.Empty;
 		}
 
         public override List<DicomTagInfo> GetAllTagInfo(DicomDataset dataSet)
@@ -34,9 +33,9 @@ namespace DicomViewer.Logic.Dicom
 				}
 				tagInfo.VR = item.ValueRepresentation.Code;
 
-				var itemInfoTypies = item.GetType().GetProperties();
-				var itemsInfo = itemInfoTypies.FirstOrDefault(x => x.Name == "Items");
-				if (itemsInfo != null)
+				var itemProps = item.GetType().GetProperties();
+				var itemsProp = itemProps.FirstOrDefault(x => x.Name == "Items");
+				if (itemsProp != null)
 				{
 					tagInfo.Children = new List<DicomTagInfo>();
 					DicomSequence itemSequence = dataSet.GetSequence(item.Tag);

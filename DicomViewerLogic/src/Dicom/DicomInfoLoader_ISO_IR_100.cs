@@ -16,7 +16,7 @@ namespace DicomViewer.Logic.Dicom
 			// Missing tags give an empty byte array, so the result is an empty string rather than
 			// an exception.
 			byte[] values = dataSet.Contains(tag) ? dataSet.GetValues<byte>(tag) : new byte[0];
-			string result = System.Text.Encoding.Default.GetString(values);
+			string result = Encoding.Default.GetString(values);
 			// A '?' means the system code page could not map some byte, so the library's own
 			// string decoding is used instead.
 			if (result.Contains("?"))
@@ -27,8 +27,7 @@ namespace DicomViewer.Logic.Dicom
 		}
 		public override string GetTagInfoByTag2(DicomDataset dataSet, DicomTag tag)
 		{
-			string result = dataSet.Contains(tag) ? dataSet.GetString(tag) : String.Empty;
-			return result;
+			return dataSet.Contains(tag) ? dataSet.GetString(tag) : String.Empty;
 		}
         public override List<DicomTagInfo> GetAllTagInfo(DicomDataset dataSet)
 		{
@@ -48,9 +47,9 @@ namespace DicomViewer.Logic.Dicom
 
 				// Only sequence items expose an "Items" property, so its presence marks a nested
 				// sequence whose datasets are walked recursively.
-				var itemInfoTypies = item.GetType().GetProperties();
-				var itemsInfo = itemInfoTypies.FirstOrDefault(x => x.Name == "Items");
-				if (itemsInfo != null)
+				var itemProps = item.GetType().GetProperties();
+				var itemsProp = itemProps.FirstOrDefault(x => x.Name == "Items");
+				if (itemsProp != null)
 				{
 					tagInfo.Children = new List<DicomTagInfo>();
 					DicomSequence itemSequence = dataSet.GetSequence(item.Tag);
@@ -80,7 +79,7 @@ namespace DicomViewer.Logic.Dicom
 						tagInfo.Value = dataSet.GetString(item.Tag);
 						// The library string is turned back into raw bytes as ISO-8859-1 and those
 						// bytes are reread as GB2312.
-						tagInfo.Value = Logic.Common.EncodingHelper.ConvertISO88591ToEncoding(tagInfo.Value, System.Text.Encoding.Default);
+						tagInfo.Value = Logic.Common.EncodingHelper.ConvertISO88591ToEncoding(tagInfo.Value, Encoding.Default);
 						tagInfo.Length = tagInfo.Value.Length;
 	                }
 	                catch (Exception ex)

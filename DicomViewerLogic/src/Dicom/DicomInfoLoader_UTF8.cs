@@ -21,7 +21,7 @@ namespace DicomViewer.Logic.Dicom
 			if (result.Contains("?"))
 			{
 				byte[] values = dataSet.Contains(tag) ? dataSet.GetValues<byte>(tag) : new byte[0];
-				result = System.Text.Encoding.Default.GetString(values);
+				result = Encoding.Default.GetString(values);
 			}
 			return result;
 		}
@@ -40,9 +40,9 @@ namespace DicomViewer.Logic.Dicom
 				}
 				tagInfo.VR = item.ValueRepresentation.Code;
 
-				var itemInfoTypies = item.GetType().GetProperties();
-				var itemsInfo = itemInfoTypies.FirstOrDefault(x => x.Name == "Items");
-				if (itemsInfo != null)
+				var itemProps = item.GetType().GetProperties();
+				var itemsProp = itemProps.FirstOrDefault(x => x.Name == "Items");
+				if (itemsProp != null)
 				{
 					tagInfo.Children = new List<DicomTagInfo>();
 					DicomSequence itemSequence = dataSet.GetSequence(item.Tag);
@@ -75,7 +75,7 @@ namespace DicomViewer.Logic.Dicom
 							if (tagInfo.Value.Contains("?"))
 							{
 								byte[] values = dataSet.Contains(item.Tag) ? dataSet.GetValues<byte>(item.Tag) : new byte[0];
-								tagInfo.Value = System.Text.Encoding.Default.GetString(values);
+								tagInfo.Value = Encoding.Default.GetString(values);
 							}
 						}
 						tagInfo.Length = tagInfo.Value.Length;

@@ -114,8 +114,8 @@ namespace DicomViewer.Logic.Dicom
             {
                 // Each entry keeps its own search depth, so some folders may be scanned
                 // recursively and others not.
-                string[] tps = Directory.GetFiles(dirs[i].Path, "*.*", dirs[i].SearchOption);
-                paths.AddRange(tps);
+                string[] files = Directory.GetFiles(dirs[i].Path, "*.*", dirs[i].SearchOption);
+                paths.AddRange(files);
             }
 
             int pathsNum = paths.Count;

@@ -41,14 +41,13 @@ namespace DicomViewer.Logic.Dicom
                 {
                     file.Read(buffer, 0, buffer.Length);
                 }
-                var a = buffer[0] & 255;
-                var b = buffer[1] & 255;
-                var c = buffer[2] & 255;
-                var d = buffer[3] & 255;
-                if (buffer[128] == (byte)68 &&
-                    buffer[129] == (byte)73 &&
-                    buffer[130] == (byte)67 &&
-                    buffer[131] == (byte)77) //是否已DICM文件头开始
+                var a = buffer[0];
+                var b = buffer[1];
+                var d = buffer[3];
+                if (buffer[128] == 68 &&
+                    buffer[129] == 73 &&
+                    buffer[130] == 67 &&
+                    buffer[131] == 77) //是否已DICM文件头开始
                 {
                     return true;
                 }
@@ -160,43 +159,43 @@ namespace DicomViewer.Logic.Dicom
                 birthday = DateTime.ParseExact("00010101", "yyyyMMdd", CultureInfo.InvariantCulture);
             }
 
-            var date = dicomfile.Dataset.Contains(DicomTag.SeriesDate)
+            var seriesDateStr = dicomfile.Dataset.Contains(DicomTag.SeriesDate)
                 ? dicomfile.Dataset.GetString(DicomTag.SeriesDate)
                 : "00010101";
             // A present but empty date becomes 2000-01-01 while a missing tag keeps 0001-01-01, so
             // the two cases give different defaults.
-            date = string.IsNullOrEmpty(date) ? "20000101" : date;
-            var time = dicomfile.Dataset.Contains(DicomTag.SeriesTime)
+            seriesDateStr = string.IsNullOrEmpty(seriesDateStr) ? "20000101" : seriesDateStr;
+            var seriesTimeStr = dicomfile.Dataset.Contains(DicomTag.SeriesTime)
                 ? dicomfile.Dataset.GetString(DicomTag.SeriesTime)
                 : "000000";
             // Fractional seconds are cut off so "101530.123456" parses as 10:15:30; a time without
             // full seconds, such as "1015", fails to parse and leaves the result null.
-            time = string.IsNullOrEmpty(time) ? "101010" : time.Split('.')[0];
-            var dateTimeStr = string.Format("{0}-{1}", date, time);
+            seriesTimeStr = string.IsNullOrEmpty(seriesTimeStr) ? "101010" : seriesTimeStr.Split('.')[0];
+            var seriesDateTimeStr = string.Format("{0}-{1}", seriesDateStr, seriesTimeStr);
             DateTime? seriesTime = null;
             try
             {
                 // Any parse failure is swallowed on purpose, so seriesTime stays null instead of
                 // aborting the whole read.
-                seriesTime = DateTime.ParseExact(dateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
+                seriesTime = DateTime.ParseExact(seriesDateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
             }
             catch
             {
             }
 
-            var date2 = dicomfile.Dataset.Contains(DicomTag.StudyDate)
+            var studyDateStr = dicomfile.Dataset.Contains(DicomTag.StudyDate)
                 ? dicomfile.Dataset.GetString(DicomTag.StudyDate)
                 : "00010101";
-            date2 = string.IsNullOrEmpty(date2) ? "20000101" : date2;
-            var time2 = dicomfile.Dataset.Contains(DicomTag.StudyTime)
+            studyDateStr = string.IsNullOrEmpty(studyDateStr) ? "20000101" : studyDateStr;
+            var studyTimeStr = dicomfile.Dataset.Contains(DicomTag.StudyTime)
                 ? dicomfile.Dataset.GetString(DicomTag.StudyTime)
                 : "000000";
-            time2 = string.IsNullOrEmpty(time2) ? "101010" : time2.Split('.')[0];
-            var dateTimeStr2 = $"{date2}-{time2}";
+            studyTimeStr = string.IsNullOrEmpty(studyTimeStr) ? "101010" : studyTimeStr.Split('.')[0];
+            var studyDateTimeStr = $"{studyDateStr}-{studyTimeStr}";
             DateTime? studyTime = null;
             try
             {
-                studyTime = DateTime.ParseExact(dateTimeStr2, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
+                studyTime = DateTime.ParseExact(studyDateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -267,7 +266,7 @@ namespace DicomViewer.Logic.Dicom
             var seriesInstanceUid = loader.GetTagInfoByTag(d, DicomTag.SeriesInstanceUID);
             var studyInstanceUid = loader.GetTagInfoByTag(d, DicomTag.StudyInstanceUID);
             var sopInstanceUid = loader.GetTagInfoByTag(d, DicomTag.SOPInstanceUID);
-            var imageIndex = UInt16.Parse("0");
+            ushort imageIndex = 0;
             var imageIndexStr = loader.GetTagInfoByTag(d, DicomTag.ImageIndex);
             imageIndexStr = string.IsNullOrEmpty(imageIndexStr) ? "0" : imageIndexStr;
             // If the loader's string does not parse as a 16-bit number, it is read again with
@@ -305,43 +304,43 @@ namespace DicomViewer.Logic.Dicom
             {
                 birthday = DateTime.ParseExact("00010101", "yyyyMMdd", CultureInfo.InvariantCulture);
             }
-            var date = loader.GetTagInfoByTag(d, DicomTag.SeriesDate);
-            date = string.IsNullOrEmpty(date) ? "20000101" : date;
-            var time = loader.GetTagInfoByTag(d, DicomTag.SeriesTime);
-            time = string.IsNullOrEmpty(time) ? "101010" : time.Split('.')[0];
-            var dateTimeStr = string.Format("{0}-{1}", date, time);
+            var seriesDateStr = loader.GetTagInfoByTag(d, DicomTag.SeriesDate);
+            seriesDateStr = string.IsNullOrEmpty(seriesDateStr) ? "20000101" : seriesDateStr;
+            var seriesTimeStr = loader.GetTagInfoByTag(d, DicomTag.SeriesTime);
+            seriesTimeStr = string.IsNullOrEmpty(seriesTimeStr) ? "101010" : seriesTimeStr.Split('.')[0];
+            var seriesDateTimeStr = string.Format("{0}-{1}", seriesDateStr, seriesTimeStr);
             DateTime? seriesTime = null;
             try
             {
-                seriesTime = DateTime.ParseExact(dateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
+                seriesTime = DateTime.ParseExact(seriesDateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
             }
             catch
             {
             }
 
-            var date3 = loader.GetTagInfoByTag(d, DicomTag.AcquisitionDate);
-            date3 = string.IsNullOrEmpty(date3) ? "20000101" : date3;
-            var time3 = loader.GetTagInfoByTag(d, DicomTag.AcquisitionTime);
-            time3 = string.IsNullOrEmpty(time3) ? "101010" : time3.Split('.')[0];
-            var dateTimeStr3 = $"{date3}-{time3}";
-            DateTime? acquisitonTime = null;
+            var acquisitionDateStr = loader.GetTagInfoByTag(d, DicomTag.AcquisitionDate);
+            acquisitionDateStr = string.IsNullOrEmpty(acquisitionDateStr) ? "20000101" : acquisitionDateStr;
+            var acquisitionTimeStr = loader.GetTagInfoByTag(d, DicomTag.AcquisitionTime);
+            acquisitionTimeStr = string.IsNullOrEmpty(acquisitionTimeStr) ? "101010" : acquisitionTimeStr.Split('.')[0];
+            var acquisitionDateTimeStr = $"{acquisitionDateStr}-{acquisitionTimeStr}";
+            DateTime? acquisitionTime = null;
             try
             {
-                acquisitonTime = DateTime.ParseExact(dateTimeStr3, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
+                acquisitionTime = DateTime.ParseExact(acquisitionDateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
             }
             catch
             {
             }
 
-            var date2 = loader.GetTagInfoByTag(d, DicomTag.StudyDate);
-            date2 = string.IsNullOrEmpty(date2) ? "20000101" : date2;
-            var time2 = loader.GetTagInfoByTag(d, DicomTag.StudyTime);
-            time2 = string.IsNullOrEmpty(time2) ? "101010" : time2.Split('.')[0];
-            var dateTimeStr2 = $"{date2}-{time2}";
+            var studyDateStr = loader.GetTagInfoByTag(d, DicomTag.StudyDate);
+            studyDateStr = string.IsNullOrEmpty(studyDateStr) ? "20000101" : studyDateStr;
+            var studyTimeStr = loader.GetTagInfoByTag(d, DicomTag.StudyTime);
+            studyTimeStr = string.IsNullOrEmpty(studyTimeStr) ? "101010" : studyTimeStr.Split('.')[0];
+            var studyDateTimeStr = $"{studyDateStr}-{studyTimeStr}";
             DateTime? studyTime = null;
             try
             {
-                studyTime = DateTime.ParseExact(dateTimeStr2, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
+                studyTime = DateTime.ParseExact(studyDateTimeStr, "yyyyMMdd-HHmmss", CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -390,7 +389,7 @@ namespace DicomViewer.Logic.Dicom
                         // Instances are grouped into frames of numberOfSlices each, counting from
                         // 1. For example, with 47 slices per frame, instances 1 to 47 give frame 1
                         // and instance 48 gives frame 2.
-                        frameIndex = (int)((instanceNumber - 1) / numberOfSlices) + 1;
+                        frameIndex = (instanceNumber - 1) / numberOfSlices + 1;
                     }
                 }
             }
@@ -399,7 +398,7 @@ namespace DicomViewer.Logic.Dicom
             #region FMRI
             var protocolName = loader.GetTagInfoByTag(d, DicomTag.ProtocolName);
             var studyDescription = loader.GetTagInfoByTag(d, DicomTag.StudyDescription);
-            var MRAcquisitionType = loader.GetTagInfoByTag(d, DicomTag.MRAcquisitionType);
+            var mrAcquisitionType = loader.GetTagInfoByTag(d, DicomTag.MRAcquisitionType);
             bool isbValueImage = false;
             double bValue = 0;//扩散B值
             var bValueStr = loader.GetTagInfoByTag(d, DicomTag.DiffusionBValue);
@@ -428,7 +427,7 @@ namespace DicomViewer.Logic.Dicom
 
             var registrationMatrix = loader.GetTagInfoByTag(d, PrivateDicomTags.RegistrationMatrix);
             var imagePosition = loader.GetTagInfoByTag(d, DicomTag.ImagePositionPatient);
-            var imageOrientatation = loader.GetTagInfoByTag(d, DicomTag.ImageOrientationPatient);
+            var imageOrientation = loader.GetTagInfoByTag(d, DicomTag.ImageOrientationPatient);
             var dicomInfo = new DicomInfo
             {
                 ImageIndex = imageIndex,
@@ -445,7 +444,7 @@ namespace DicomViewer.Logic.Dicom
                 PatientBirthday = birthday,
                 SeriesDateTime = seriesTime,
                 StudyDateTime = studyTime,
-                AcquistionDateTime = acquisitonTime,
+                AcquistionDateTime = acquisitionTime,
                 Sex = sex,
                 Modality = modality,
                 SamplesPerPixel = spp,
@@ -458,13 +457,13 @@ namespace DicomViewer.Logic.Dicom
                 IsDynamicMutiFrameImage = isDynamicMutiFrameImage,
                 FrameIndex = frameIndex,
                 ProtocolName = protocolName,
-                MRAcquisitionType = MRAcquisitionType,
+                MRAcquisitionType = mrAcquisitionType,
                 DiffusionBValue = bValue,
                 IsBValueImage = isbValueImage,
                 AcquisitionNumber = acquisitionNumber,
                 RegistrationMatrix = registrationMatrix,
                 ImagePosition = imagePosition,
-                ImageOrientation = imageOrientatation
+                ImageOrientation = imageOrientation
             };
             return dicomInfo;
         }
@@ -476,11 +475,11 @@ namespace DicomViewer.Logic.Dicom
         /// <param name="dicomTagInfos"></param>
         public static void AnonymousDicomFile(string sourceFullFilePathName, string destFullFilePathName, List<DicomTagInfoDto> dicomTagInfos)
         {
-            bool isPrecessRows = false;
-            using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+            bool isProcessRows = false;
+            using (MemoryStream ms = new MemoryStream())
             {
                 //首先把文件读到内存
-                using (System.IO.FileStream fs = new System.IO.FileStream(sourceFullFilePathName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (FileStream fs = new FileStream(sourceFullFilePathName, FileMode.Open, FileAccess.Read))
                 {
                     // The source is read fully into memory so that the destination can be created
                     // even when it is the same path as the source.
@@ -490,28 +489,25 @@ namespace DicomViewer.Logic.Dicom
 
                 // The result is built in memory too, so the source is still whole when its tag list
                 // is read below.
-                using (System.IO.MemoryStream destStream = new System.IO.MemoryStream())
+                using (MemoryStream destStream = new MemoryStream())
                 {
                     var dicomfile = DicomFile.Open(ms, FileReadOption.Default);
                     var allDicomDic = DicomDictionary.Default;
                     foreach (var item in dicomTagInfos)
                     {
-                        string tagValue = "";
                         // A Rows entry is not written; it only turns on the removal of odd-group
                         // tags below.
                         if (item.Group == DicomTag.Rows.Group && item.Element == DicomTag.Rows.Element)
                         {
-                            isPrecessRows = true;
+                            isProcessRows = true;
                         }
                         else if (item.Group == DicomTag.PatientName.Group && item.Element == DicomTag.PatientName.Element)
                         {
-                            tagValue = item.Value;
-                            dicomfile.Dataset.AddOrUpdate<string>(DicomTag.PatientName, tagValue);
+                            dicomfile.Dataset.AddOrUpdate<string>(DicomTag.PatientName, item.Value);
                         }
                         else if (item.Group == DicomTag.PatientID.Group && item.Element == DicomTag.PatientID.Element)
                         {
-                            tagValue = item.Value;
-                            dicomfile.Dataset.AddOrUpdate<string>(DicomTag.PatientID, tagValue);
+                            dicomfile.Dataset.AddOrUpdate<string>(DicomTag.PatientID, item.Value);
                         }
                         else
                         {
@@ -522,7 +518,7 @@ namespace DicomViewer.Logic.Dicom
                             dicomfile.Dataset.AddOrUpdate<string>(entry.Tag, item.Value);
                         }
                     }
-                    if (isPrecessRows)
+                    if (isProcessRows)
                     {
                         //修改了Rows时，删除所有组号为奇数的私有标签
                         List<string> groupIds = new List<string>
@@ -546,8 +542,8 @@ namespace DicomViewer.Logic.Dicom
                             string group = dicomTagInfo.TagID.Split(',')[0];
                             // Only the last hex digit of the group is checked: a group is odd
                             // exactly when that digit is 1, 3, 5, 7, 9, B, D or F.
-                            var str = group.Substring(group.Length - 1, 1);
-                            if (groupIds.Contains(str))
+                            var lastDigit = group.Substring(group.Length - 1, 1);
+                            if (groupIds.Contains(lastDigit))
                             {
                                 var dtag = DicomTag.Parse(dicomTagInfo.TagID);
                                 deleteDicomTags.Add(dtag);
@@ -573,10 +569,10 @@ namespace DicomViewer.Logic.Dicom
         /// <param name="dicomItems">需要修改的标签</param>
         public static void AddOrUpdateDicomTag(string sourceFullFilePathName, string destFullFilePathName, List<DicomItem> dicomItems)
         {
-            using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+            using (MemoryStream ms = new MemoryStream())
             {
                 //clone文件 实现高并发
-                using (System.IO.FileStream fs = new System.IO.FileStream(sourceFullFilePathName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (FileStream fs = new FileStream(sourceFullFilePathName, FileMode.Open, FileAccess.Read))
                 {
                     fs.CopyTo(ms);
                     ms.Seek(0, SeekOrigin.Begin);
@@ -595,10 +591,10 @@ namespace DicomViewer.Logic.Dicom
         /// </summary>
         public static void AddOrUpdateDicomTag(string sourceFullFilePathName, List<DicomItem> dicomItems)
         {
-            using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+            using (MemoryStream ms = new MemoryStream())
             {
                 //clone文件 实现高并发
-                using (System.IO.FileStream fs = new System.IO.FileStream(sourceFullFilePathName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                using (FileStream fs = new FileStream(sourceFullFilePathName, FileMode.Open, FileAccess.Read))
                 {
                     fs.CopyTo(ms);
                     ms.Seek(0, SeekOrigin.Begin);

@@ -78,21 +78,17 @@ namespace DicomViewer.Logic.Dicom
             if (!File.Exists(jalnoRenFilePath))
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                string[] resourceName = assembly.GetManifestResourceNames();
-                string baseNamespace = assembly.GetName().Name.ToString();
+                string baseNamespace = assembly.GetName().Name;
                 // The resource name is the assembly name plus the file name; if it is absent the
                 // stream is null and Initialize swallows the exception.
                 using Stream stream = assembly.GetManifestResourceStream(baseNamespace + "." + JalnoRenTagsFileName);
-                string tempPath = Path.GetTempPath();
-                // GetTempFileName already returns a full path, so Combine yields that same path.
                 string tempFileName = Path.GetTempFileName();
-                string fullFileName = Path.Combine(tempPath, tempFileName);
                 byte[] bytes = new byte[stream.Length];
                 // A single Read call is assumed to fill the whole buffer.
                 stream.Read(bytes, 0, bytes.Length);
-                File.WriteAllBytes(fullFileName, bytes);
-                DicomDictionary.Default.Load(fullFileName, DicomDictionaryFormat.XML);
-                File.Delete(fullFileName);
+                File.WriteAllBytes(tempFileName, bytes);
+                DicomDictionary.Default.Load(tempFileName, DicomDictionaryFormat.XML);
+                File.Delete(tempFileName);
             }
         }
         #endregion
