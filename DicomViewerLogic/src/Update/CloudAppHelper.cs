@@ -41,10 +41,10 @@ namespace DicomViewer.Logic.Update
                 };
  
                 string cloudServer = ConfigurationManager.AppSettings.Get("CloudServer");
-                string datetimeUrl = $"{cloudServer}{"/AppAd/GetAppAdvertisementList"}";
+                string url = $"{cloudServer}/AppAd/GetAppAdvertisementList";
 
-                Robj<AppAdDto> res = HttpHelper.PostResponse<Robj<AppAdDto>>(datetimeUrl, content);
-                // 1000 is the only response code accepted as success here.
+                Robj<AppAdDto> res = HttpHelper.PostResponse<Robj<AppAdDto>>(url, content);
+                // RCode.Success (1000) is the only response code accepted as success here.
                 if (res != null && res.Code == RCode.Success)
                 {
                     return res.Result;

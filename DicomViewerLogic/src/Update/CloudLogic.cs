@@ -53,9 +53,9 @@ namespace DicomViewer.Logic.Update
                     Trace.WriteLine(dto);
                     
                     string cloudServer = ConfigurationManager.AppSettings.Get("CloudServer");
-                    string datetimeUrl = $"{cloudServer}{"/DicomViewer/RegisterClient/"}";
+                    string url = $"{cloudServer}/DicomViewer/RegisterClient/";
                     string content = JsonConvert.SerializeObject(dto);
-                    HttpHelper.PostResponse(datetimeUrl, content, HttpContentType.Json);
+                    HttpHelper.PostResponse(url, content, HttpContentType.Json);
                 }
                 catch (Exception ex)
                 {
@@ -64,7 +64,7 @@ namespace DicomViewer.Logic.Update
             });
         }
 
-        public void GetDicomViewerVerson(Action<DicomViewerVersionDto> newDicomAdded)
+        public void GetDicomViewerVerson(Action<DicomViewerVersionDto> newVersionFound)
         {
             DicomViewerVersionDto updateInfo = null;
             Task.Factory.StartNew(() =>
@@ -72,20 +72,19 @@ namespace DicomViewer.Logic.Update
                 try
                 {
                     string currentVersion = FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion;
-                    currentVersion = $@"version={currentVersion}";
 
                     string cloudServer = ConfigurationManager.AppSettings.Get("CloudServer");
-                    string datetimeUrl = $"{cloudServer}{"/DicomViewer/CheckVersion/"}";
+                    string url = $"{cloudServer}/DicomViewer/CheckVersion/";
 
-                    string content = $"{currentVersion}";
-                    var res = HttpHelper.PostResponse<Robj<DicomViewerVersionDto>>(datetimeUrl, content, HttpContentType.Form);
+                    string content = $"version={currentVersion}";
+                    var res = HttpHelper.PostResponse<Robj<DicomViewerVersionDto>>(url, content, HttpContentType.Form);
                     // A null response throws here and is logged by the catch.
                     if (res.Code == RCode.Success)
                     {
                         updateInfo = res.Result;
                         // The callback runs asynchronously on a thread-pool thread, so a UI
                         // handler must marshal back to its own thread.
-                        newDicomAdded?.BeginInvoke(updateInfo, null, null);
+                        newVersionFound?.BeginInvoke(updateInfo, null, null);
                     }
                 }
                 catch (Exception ex)
@@ -101,14 +100,12 @@ namespace DicomViewer.Logic.Update
             {
                 try
                 {
-                    string currentVersion = $"versionId={id}";
-
                     string cloudServer = ConfigurationManager.AppSettings.Get("CloudServer");
-                    string datetimeUrl = $"{cloudServer}{"/DicomViewer/DownloadDicomViewerFile/"}";
+                    string url = $"{cloudServer}/DicomViewer/DownloadDicomViewerFile/";
 
-                    string content = $"{currentVersion}";
+                    string content = $"versionId={id}";
                     // The response is discarded; this call only signals the server.
-                    HttpHelper.PostResponse(datetimeUrl, content, HttpContentType.Form);
+                    HttpHelper.PostResponse(url, content, HttpContentType.Form);
                 }
                 catch (Exception ex)
                 {
@@ -126,11 +123,11 @@ namespace DicomViewer.Logic.Update
             List<DateTime?> lastStartAndCloseTime = new List<DateTime?>();
             try
             {
-                string stfPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\rt.data";
-                List<string> all = FileHelper.ReadAllLinesFromFile(stfPath);
-                if (all != null)
+                string runTimePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\rt.data";
+                List<string> lines = FileHelper.ReadAllLinesFromFile(runTimePath);
+                if (lines != null)
                 {
-                    foreach (string item in all)
+                    foreach (string item in lines)
                     {
                         // Each line is Base64 text of a DateTime; any bad line resets both values
                         // to null through the catch.
@@ -138,11 +135,11 @@ namespace DicomViewer.Logic.Update
                         lastStartAndCloseTime.Add(startTime);
                     }
                 }
-                int toZero = lastStartAndCloseTime.Count;
-                while (toZero < 2)
+                int count = lastStartAndCloseTime.Count;
+                while (count < 2)
                 {
                     lastStartAndCloseTime.Add(null);
-                    toZero++;
+                    count++;
                 }
             }
             catch (Exception ex)
@@ -162,11 +159,11 @@ namespace DicomViewer.Logic.Update
         {
             try
             {
-                string stfPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\rt.data";
+                string runTimePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\rt.data";
                 // Writes a single line, replacing the previous close time until
                 // RecordProgramCloseTime appends it again.
                 string content = Base64Helper.EncodeBase64(startTime.ToString(), Encoding.UTF8);
-                FileHelper.WriteStringToFile(stfPath, content);
+                FileHelper.WriteStringToFile(runTimePath, content);
             }
             catch (Exception ex)
             {
@@ -181,25 +178,25 @@ namespace DicomViewer.Logic.Update
                 List<string> allLines = new List<string>();
 
                 //因为记录启动时间时候是record，每次存览的时候都保留上一次的启动时间。
-                string stfPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\rt.data";
-                List<string> all = FileHelper.ReadAllLinesFromFile(stfPath);
-                string startTime = DateTime.Now.ToString();
+                string runTimePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\rt.data";
+                List<string> lines = FileHelper.ReadAllLinesFromFile(runTimePath);
+                string closeTime = DateTime.Now.ToString();
                 // With no start line recorded, both start and close are set to the current time.
-                if (all == null || all.Count <= 0)
+                if (lines == null || lines.Count <= 0)
                 {//都为空就设置成当前时间
-                    allLines.Add(Base64Helper.EncodeBase64(startTime, Encoding.UTF8));
-                    allLines.Add(Base64Helper.EncodeBase64(startTime, Encoding.UTF8));
+                    allLines.Add(Base64Helper.EncodeBase64(closeTime, Encoding.UTF8));
+                    allLines.Add(Base64Helper.EncodeBase64(closeTime, Encoding.UTF8));
                 }
                 else
                 {
                     //第一行为开始启用时间
-                    allLines.Add(all[0]);
+                    allLines.Add(lines[0]);
 
                     //第二行为结束关闭时间
-                    allLines.Add(Base64Helper.EncodeBase64(startTime, Encoding.UTF8));
+                    allLines.Add(Base64Helper.EncodeBase64(closeTime, Encoding.UTF8));
                 }
 
-                FileHelper.WriteLinesToFile(stfPath, allLines.ToArray<string>());
+                FileHelper.WriteLinesToFile(runTimePath, allLines.ToArray());
             }
             catch (Exception ex)
             {
@@ -217,11 +214,11 @@ namespace DicomViewer.Logic.Update
             {
                 // The setup date is the last write time of this file; a missing file falls back to
                 // the executable's date.
-                string stfPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\sd.data";
-                FileInfo fi = new FileInfo(stfPath);
+                string setupDatePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\BeeViewer\Config\sd.data";
+                FileInfo fi = new FileInfo(setupDatePath);
                 if (!fi.Exists)
                 {
-                    throw new FileNotFoundException(null, stfPath);
+                    throw new FileNotFoundException(null, setupDatePath);
                 }
                 return fi.LastWriteTime;
             }
@@ -234,9 +231,8 @@ namespace DicomViewer.Logic.Update
 
         public MultipartFormDataContent EntityToForm<T>(string url, T value)
         {
-            Type T1PropertyTypes = typeof(T);
             MultipartFormDataContent content = new MultipartFormDataContent();
-            var properties = T1PropertyTypes.GetProperties();
+            var properties = typeof(T).GetProperties();
             //subdocument level
             for (int j = 0; j < properties.Length; j++)
             {
@@ -256,8 +252,8 @@ namespace DicomViewer.Logic.Update
             string cultureName = "";
             string osVersion = "";
             string memorySize = "";
-            string winDowsUser = "";
-            string officeValue = "";
+            string windowsUser = "";
+            string osArchitecture = "";
             string osCaption = "";
             // System details are best effort; any failure leaves the remaining fields as empty
             // strings.
@@ -268,8 +264,8 @@ namespace DicomViewer.Logic.Update
                 cultureName = System.Globalization.CultureInfo.CurrentCulture.Name;
                 osVersion = HostHelper.getOSVersion();
                 memorySize = HostHelper.GetMachineInfo().MemorySize.ToString();
-                winDowsUser = HostHelper.WindowsUser();
-                officeValue = HostHelper.GetMachineInfo().OpSystem.OsArchitecture;
+                windowsUser = HostHelper.WindowsUser();
+                osArchitecture = HostHelper.GetMachineInfo().OpSystem.OsArchitecture;
                 osCaption = HostHelper.GetMachineInfo().OpSystem.Caption;
             }
             catch
@@ -278,7 +274,7 @@ namespace DicomViewer.Logic.Update
 
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters.Add("ClientId", dto.ClientId);
-            parameters.Add("FeedbackType", ((int)(dto.Type)).ToString());
+            parameters.Add("FeedbackType", ((int)dto.Type).ToString());
             parameters.Add("Title", dto.Title);
             parameters.Add("Operation", dto.Operation);
             parameters.Add("Detail", dto.Detail);
@@ -290,19 +286,18 @@ namespace DicomViewer.Logic.Update
 
             parameters.Add("OSCaption", osCaption);
             parameters.Add("OSLanguage", cultureName);
-            parameters.Add("OsArchitecture", officeValue);
+            parameters.Add("OsArchitecture", osArchitecture);
             parameters.Add("OSVersion", osVersion);
             parameters.Add("OSMemory", memorySize);
-            parameters.Add("WindowsUser", winDowsUser);
+            parameters.Add("WindowsUser", windowsUser);
 
             parameters.Add("Contract", dto.Contract);
 
             string cloudServer = ConfigurationManager.AppSettings.Get("CloudServer");
-            string uploadUrl = $"{cloudServer}{"/DicomViewerFeedback/SubmitClientFeedback/"}";
+            string uploadUrl = $"{cloudServer}/DicomViewerFeedback/SubmitClientFeedback/";
 
             // Unlike the other calls this runs on the caller's thread and does not catch errors.
             HttpHelper.HttpUploadFile(uploadUrl, errorLogFile, parameters, Encoding.UTF8);
-            return;
         }
     }
 }
