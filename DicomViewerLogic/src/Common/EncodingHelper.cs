@@ -22,7 +22,6 @@ namespace DicomViewer.Logic.Common
 
 		public static string ConvertISO88591ToEncoding(string srcString, Encoding dstEncode)
 		{
-			string result;
 			Encoding iso = Encoding.GetEncoding("ISO-8859-1");
 			Encoding gb2312 = Encoding.GetEncoding("GB2312");
 			byte[] src = iso.GetBytes(srcString);
@@ -31,16 +30,15 @@ namespace DicomViewer.Logic.Common
 			byte[] temp = Encoding.Convert(gb2312, dstEncode, src);
 			char[] value = new char[dstEncode.GetCharCount(temp, 0, temp.Length)];
 			dstEncode.GetChars(temp, 0, temp.Length, value, 0);
-			result = new string(value);
-			return result;
+			return new string(value);
 		}
 
         public static string Convertgb18030ToEncoding(string srcString)
         {
-            // Despite the variable name this is GB18030; its bytes are reread as UTF-8.
-            Encoding gb2312 = Encoding.GetEncoding("gb18030");
+            // The GB18030 bytes are reread as UTF-8.
+            Encoding gb18030 = Encoding.GetEncoding("gb18030");
             Encoding utf8 = Encoding.UTF8;
-            byte[] src = gb2312.GetBytes(srcString);
+            byte[] src = gb18030.GetBytes(srcString);
             return utf8.GetString(src);
         }
 

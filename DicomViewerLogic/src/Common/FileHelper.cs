@@ -19,9 +19,9 @@ namespace DicomViewer.Logic.Common
             return contents;
         }
 
-        public static void WriteStringToFile(string filePath, string str)
+        public static void WriteStringToFile(string filePath, string contents)
         {
-            File.WriteAllText(filePath, str, Encoding.Default);
+            File.WriteAllText(filePath, contents, Encoding.Default);
         }
 
         public static List<string> ReadAllLinesFromFile(string filePath)
@@ -42,16 +42,9 @@ namespace DicomViewer.Logic.Common
             return contents;
         }
 
-        public static void WriteLinesToFile(string filePath, string[] str)
+        public static void WriteLinesToFile(string filePath, string[] lines)
         {
-            try
-            {
-                File.WriteAllLines(filePath, str, Encoding.Default);
-            }
-            catch (Exception ex)
-            {
-                throw;
-            }
+            File.WriteAllLines(filePath, lines, Encoding.Default);
         }
     }
 }
