@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Security.Policy;
 
 namespace DicomViewerSetup.UninstallFile
 {
@@ -57,8 +56,8 @@ namespace DicomViewerSetup.UninstallFile
             {
                 GetFiles(path);
                 GetFolders(path);
-                // Appended without a newline, so this name shares the line written after the last
-                // folder and matches only when there are no subfolders.
+                // Appended without a newline; every line written before ends in one, so the list's
+                // own name stands on the last line.
                 File.AppendAllText(GetWhiteFilePath(), whiteFileName);
             }
             catch (Exception e)
