@@ -85,7 +85,7 @@ namespace CryptProvider
         public static string Decrypt(string pwd, string data)
         {
             byte[] bpwd = Encoding.Default.GetBytes(pwd);
-            byte[] bdata = StrToToHexByte(data);
+            byte[] bdata = HexStrToByte(data);
             byte[] encrydata = Decrypt(bpwd, bdata);
             return Encoding.Default.GetString(encrydata);
         }
@@ -95,7 +95,7 @@ namespace CryptProvider
         /// </summary>
         /// <param name="hexString">hexString</param>
         /// <returns>byte[]</returns>
-        private static byte[] StrToToHexByte(string hexString)
+        private static byte[] HexStrToByte(string hexString)
         {
             hexString = hexString.Replace(" ", "");
             if ((hexString.Length % 2) != 0)
