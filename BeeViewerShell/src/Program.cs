@@ -1,5 +1,6 @@
 using System;
 using BeeViewerShell.ShellLogic;
+using DicomViewer.Data.Dtos;
 
 namespace BeeViewerShell
 {
@@ -12,7 +13,7 @@ namespace BeeViewerShell
                 var type = args[0];
                 switch (type)
                 {
-                    case "SendErrorReport":
+                    case ShellKeyDto.SendErrorReport:
                         ErrorReportHelper.SendErrorReport(args);
                         break;
                 }
