@@ -83,7 +83,7 @@ namespace DicomViewerSetup.ConfigFileMana
                 }
                 paraConfigDto.Language = language;
 
-                CommonXmlSerializer.SerializeToFile<ParaConfigDto>(ParaConfigFile, paraConfigDto);
+                CommonXmlSerializer.SerializeToFile(ParaConfigFile, paraConfigDto);
             }
             catch (Exception exception)
             {
