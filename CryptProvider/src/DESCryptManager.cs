@@ -111,9 +111,9 @@ namespace CryptProvider
 			cs.Write(encryptBytes, 0, encryptBytes.Length);
 			// 执行最后的加密并清除缓冲区
 			cs.Close();
-			byte[] str=ms.ToArray();
+			byte[] bytes=ms.ToArray();
 			ms.Close();
-			return str;
+			return bytes;
 		}
 
 		/// <summary>
@@ -137,9 +137,9 @@ namespace CryptProvider
 			cs.Write(decryptBytes, 0, decryptBytes.Length);
 			// 执行最后的解密并清除缓冲区
 			cs.Close();
-			byte[] str=ms.ToArray();
+			byte[] bytes=ms.ToArray();
 			ms.Close();
-			return str;
+			return bytes;
 		}
 	}
 }
