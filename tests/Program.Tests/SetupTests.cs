@@ -5,7 +5,8 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>The installer's steps: DicomViewerSetupConfigFileMana with the chosen language, then
-    /// SetUpAfterCommand with the viewer's path; the uninstaller runs SetUpAfterCommand with no argument.</summary>
+    /// SetUpAfterCommand with the viewer's path; the uninstaller runs SetUpAfterCommand with no
+    /// argument.</summary>
     public class SetupTests
     {
         static readonly string ConfigMana = Path.Combine(Run.Bin, "DicomViewerSetupConfigFileMana.exe");
